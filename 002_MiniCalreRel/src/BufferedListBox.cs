@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+
+namespace Mini_CalreRel
+{
+    /// <summary>
+    /// Double buffering, painting only in WM_PAINT and repainting on resize keep the list from
+    /// flickering.
+    /// </summary>
+    public class BufferedListBox : ListBox
+    {
+        public BufferedListBox()
+        {
+            DoubleBuffered = true;
+            SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+            SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+            SetStyle(ControlStyles.ResizeRedraw, true);
+            UpdateStyles();
+        }
+    }
+}

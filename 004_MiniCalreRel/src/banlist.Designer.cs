@@ -1,0 +1,7 @@
+namespace Mini_CalreRel
+{
+    public partial class banlist : System.Windows.Forms.Form
+    {
+
+    }
+}
