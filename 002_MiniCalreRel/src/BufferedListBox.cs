@@ -16,5 +16,18 @@ namespace Mini_CalreRel
             SetStyle(ControlStyles.ResizeRedraw, true);
             UpdateStyles();
         }
+
+        /// <summary>
+        /// The index of the first visible item, kept across a refill of the list.
+        /// </summary>
+        public int GetTopIndex()
+        {
+            return TopIndex;
+        }
+
+        public void SetTopIndex(int index)
+        {
+            TopIndex = index;
+        }
     }
 }

@@ -14,6 +14,9 @@ namespace Mini_CalreRel
 
         public string password;
 
+        // The nick typed in the dialog, or "nick:password" (Form1 splits it).
+        public string nick;
+
         public frmpass()
         {
             Load += frmpass_Load;
@@ -48,6 +51,7 @@ namespace Mini_CalreRel
         private void InitializeComponent()
         {
             TextBox1 = new TextBox();
+            TextBox2 = new TextBox();
             Button1 = new Button();
             CheckBox1 = new CheckBox();
             CheckBox2 = new CheckBox();
@@ -63,6 +67,15 @@ namespace Mini_CalreRel
             TextBox1.PasswordChar = Conversions.ToChar("*");
             TextBox1.Size = new Size(397, 24);
             TextBox1.TabIndex = 0;
+            // 
+            //TextBox2
+            // 
+            TextBox2.Font = new Font("Microsoft Sans Serif", 9.0f, FontStyle.Regular, GraphicsUnit.Point, Conversions.ToByte(0));
+            TextBox2.Location = new Point(12, 57);
+            TextBox2.Name = "TextBox2";
+            TextBox2.Size = new Size(370, 24);
+            TextBox2.TabIndex = 0;
+            TextBox2.KeyDown += TextBox1_KeyDown;
             // 
             // Button1
             // 
@@ -125,6 +138,7 @@ namespace Mini_CalreRel
             Controls.Add(CheckBox2);
             Controls.Add(CheckBox1);
             Controls.Add(TextBox1);
+            Controls.Add(TextBox2);
             Controls.Add(Label1);
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
@@ -168,6 +182,8 @@ namespace Mini_CalreRel
                 }
             }
         }
+
+        internal TextBox TextBox2;
 
         private Button _Button1;
 
@@ -331,6 +347,7 @@ namespace Mini_CalreRel
             // is still loaded.
             var mainForm = (Form1)Application.OpenForms["Form1"];
             TextBox1.Text = My.MySettingsProperty.Settings.Password;
+            TextBox2.Text = My.MySettingsProperty.Settings.FirstNick;
             // The checkbox mirrors RemPass, so Cancelar keeps the stored password when it was
             // remembered before.
             if (My.MySettingsProperty.Settings.RemPass)
@@ -344,14 +361,14 @@ namespace Mini_CalreRel
 
             if (mainForm != null)
             {
-                // While connected, the prompt names tnewNick instead of nick.
+                // The prompt names the nick in use, connected or not.
                 if (mainForm.irc.IsConnected == false)
                 {
                     Label1.Text = "Ingresa la contraseña para el nick " + mainForm.nick + ":\r\n(Opcional)";
                 }
                 else
                 {
-                    Label1.Text = "Ingresa la contraseña para el nick " + mainForm.tnewNick + ":\r\n(Opcional)";
+                    Label1.Text = "Ingresa la contraseña para el nick " + mainForm.nick + ":\r\n(Opcional)";
                 }
             }
             // Runs after the label text is set, because the width depends on that text.
@@ -361,6 +378,8 @@ namespace Mini_CalreRel
         private void Button1_Click(object sender, EventArgs e)
         {
             password = TextBox1.Text;
+            nick = TextBox2.Text;
+            DialogResult = DialogResult.OK;
             // Aceptar stores the password only when Recordar is checked; otherwise it clears any
             // stored password.
             if (CheckBox2.Checked)
@@ -391,6 +410,7 @@ namespace Mini_CalreRel
         private void Button2_Click(object sender, EventArgs e)
         {
             password = "";
+            DialogResult = DialogResult.Cancel;
             // Cancelar with Recordar checked leaves the stored password unchanged and only keeps
             // the flag.
             if (CheckBox2.Checked)
@@ -421,7 +441,7 @@ namespace Mini_CalreRel
 
         private void frmpass_Shown(object sender, EventArgs e)
         {
-            TextBox1.Focus();
+            TextBox2.Focus();
         }
     }
 }

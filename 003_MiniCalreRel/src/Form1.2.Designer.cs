@@ -556,6 +556,8 @@ namespace Mini_CalreRel
                 historicRichTextBox.Font = new Font(My.MySettings.Default.SelectedFontName, historicRichTextBox.Font.Size);
                 usersListBox.Font = new Font(My.MySettings.Default.SelectedFontName, usersListBox.Font.Size);
                 typeTextBox.Font = new Font(My.MySettings.Default.SelectedFontName, usersListBox.Font.Size);
+                // The text itself is written in currentFont, so the saved font is taken there too.
+                currentFont = new Font(My.MySettings.Default.SelectedFontName, currentFont.Size, currentFont.Style);
             }
 
             AjustarZoomInicial();

@@ -368,21 +368,18 @@ namespace Mini_CalreRel
 
         public void OnList(object sender, ListEventArgs e)
         {
-            Task.Run(() =>
+            void addChan()
             {
-                void addChan()
-                {
-                    string nombre = e.Channel.Name;
-                    // Entries named "*" are not added to the channel list.
-                    if (nombre != "*")
-                    {
-                        ChannelCollection.Contents.Add(new Channel(e.Channel.Name, e.Channel.Topic, e.Channel.UserCount, e.Channel.Mode));
-                    }
-                }
+                // ox opens the list window if none is open and builds the row (entries named "*"
+                // are not added); oy adds it to the window.
+                var row = new ar { ow = new aq { os = e, ot = this } };
+                row.ox();
+                row.oy();
+            }
 
-                // The list is modified only on the UI thread, through Invoke.
-                Invoke(new Action(addChan));
-            });
+            // The list is modified only on the UI thread, through Invoke, which returns once the
+            // row is in, so the end of the list (323) finds every row in the window.
+            Invoke(new Action(addChan));
         }
 
         private void OnQueryAction(object sender, ActionEventArgs e)

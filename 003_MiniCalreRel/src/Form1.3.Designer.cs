@@ -66,169 +66,177 @@ namespace Mini_CalreRel
                     }
 
                     textoParteOriginal = System.Text.RegularExpressions.Regex.Replace(textoParteOriginal, @"\s+", " ");
-                    string boldMarker = IsBold ? "\u0002" : "";
-                    string italicMarker = IsItalic ? "\u001D" : "";
-                    string underlineMarker = IsUnderline ? "\u001F" : "";
-                    string formatMarkers = boldMarker + italicMarker + underlineMarker;
-
-                    string outputMessage;
-
-            
-                    if (SelectedIRCColorCode == 99 || SelectedIRCColorCode == 100 || SelectedIRCColorCode == 101 || SelectedIRCColorCode == 102)
-                    {
-                        System.Collections.Generic.List<int> colorPool;
-                        if (SelectedIRCColorCode == 99)
-                            colorPool = Enumerable.Range(0, 16).ToList();
-                        else if (SelectedIRCColorCode == 100)
-                            colorPool = new System.Collections.Generic.List<int> { 4, 5, 7, 8 };
-                        else if (SelectedIRCColorCode == 101)
-                            colorPool = new System.Collections.Generic.List<int> { 2, 10, 11, 12 };
-                        else
-                            colorPool = new System.Collections.Generic.List<int> { 3, 14, 1, 13, 9, 6, 0, 12, 15, 2, 5, 7, 11, 4, 8, 10 };
-
-                        var output = new System.Text.StringBuilder();
-                        int lastIndex = 0;
-
-                        foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
-                        {
-                            if (match.Index > lastIndex)
-                            {
-                                string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
-                                foreach (char c in plainText)
-                                {
-                                    int bgColor;
-                                    int fgColor;
-                                    if (SelectedIRCColorCode == 102)
-                                    {
-                                        bgColor = colorPool[random.Next(0, colorPool.Count)];
-                                        fgColor = GetContrastingTextColor(bgColor);
-                                    }
-                                    else
-                                    {
-                                        fgColor = colorPool[random.Next(0, colorPool.Count)];
-                                        bgColor = -1;
-                                    }
-                                    if (bgColor >= 0)
-                                        output.Append($"\u0003{fgColor:00},{bgColor:00}{c}");
-                                    else
-                                        output.Append($"\u0003{fgColor:00}{c}");
-                                }
-                            }
-
-                            output.Append(match.Value);
-                            lastIndex = match.Index + match.Length;
-                        }
-
-                        if (lastIndex < textoParteOriginal.Length)
-                        {
-                            string remainingText = textoParteOriginal.Substring(lastIndex);
-                            foreach (char c in remainingText)
-                            {
-                                int bgColor;
-                                int fgColor;
-                                if (SelectedIRCColorCode == 102)
-                                {
-                                    bgColor = colorPool[random.Next(0, colorPool.Count)];
-                                    fgColor = GetContrastingTextColor(bgColor);
-                                }
-                                else
-                                {
-                                    fgColor = colorPool[random.Next(0, colorPool.Count)];
-                                    bgColor = -1;
-                                }
-                                if (bgColor >= 0)
-                                    output.Append($"\u0003{fgColor:00},{bgColor:00}{c}");
-                                else
-                                    output.Append($"\u0003{fgColor:00}{c}");
-                            }
-                        }
-
-                        outputMessage = formatMarkers + output.ToString() + "\u000F";
-                    }
-                    else if (SelectedIRCColorCode >= 103 && SelectedIRCColorCode <= 106) // Grupo de Fondos
-                    {
-                        int iFgColor = 0;
-                        int iBgColor = -1;
-
-                        switch (SelectedIRCColorCode)
-                        {
-                            case 103:
-                                iFgColor = 4;
-                                iBgColor = 1;
-                                break;
-                            case 104:
-                                iFgColor = 9;
-                                iBgColor = 1;
-                                break;
-                            case 105:
-                                iFgColor = 8;
-                                iBgColor = 12;
-                                break;
-                            case 106:
-                                iFgColor = 0;
-                                iBgColor = 4;
-                                break;
-                        }
-
-                        string fgStr = iFgColor.ToString("00");
-                        string bgStr = "," + iBgColor.ToString("00");
-
-                        var output = new System.Text.StringBuilder();
-                        int lastIndex = 0;
-
-                        foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
-                        {
-                            if (match.Index > lastIndex)
-                            {
-                                string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
-                                output.Append("\u0003" + fgStr + bgStr + plainText + "\u000F");
-                            }
-                            output.Append(match.Value);
-                            lastIndex = match.Index + match.Length;
-                        }
-
-                        if (lastIndex < textoParteOriginal.Length)
-                        {
-                            string remainingText = textoParteOriginal.Substring(lastIndex);
-                            output.Append("\u0003" + fgStr + bgStr + remainingText + "\u000F");
-                        }
-
-                        outputMessage = formatMarkers + output.ToString();
-                    }
-                    else if (SelectedIRCColorCode != -1)
-                    {
-                        string irRecCode = SelectedIRCColorCode.ToString("00");
-
-                        var output = new System.Text.StringBuilder();
-                        int lastIndex = 0;
-                        foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
-                        {
-                            if (match.Index > lastIndex)
-                            {
-                                string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
-                                output.Append("\u0003" + irRecCode + plainText + "\u000F");
-                            }
-                            output.Append(match.Value);
-                            lastIndex = match.Index + match.Length;
-                        }
-                        if (lastIndex < textoParteOriginal.Length)
-                        {
-                            string remainingText = textoParteOriginal.Substring(lastIndex);
-                            output.Append("\u0003" + irRecCode + remainingText + "\u000F");
-                        }
-
-                        outputMessage = formatMarkers + output.ToString();
-                    }
-                    else // Sin color
-                    {
-                        outputMessage = formatMarkers + textoParteOriginal;
-                    }
+                    string outputMessage = ApplyWritingFormat(textoParteOriginal, random, ircColorPattern);
                     msgChan(nick, outputMessage, time, Color.Black, Color.Maroon, Color.Black, SelectedRichTextBox, selectedColor, false);
                     irc.SendMessage(Meebey.SmartIrc4net.SendType.Message, channel, outputMessage);
                 }
             }
 
             AddToChannelHistory(channel, message);
+        }
+
+        // Applies the writing colour (SelectedIRCColorCode) and the bold/italic/underline markers to
+        // text about to be sent; used by the channel input and the private windows.
+        internal string ApplyWritingFormat(string textoParteOriginal, Random random, System.Text.RegularExpressions.Regex ircColorPattern)
+        {
+            string boldMarker = IsBold ? "\u0002" : "";
+            string italicMarker = IsItalic ? "\u001D" : "";
+            string underlineMarker = IsUnderline ? "\u001F" : "";
+            string formatMarkers = boldMarker + italicMarker + underlineMarker;
+
+            string outputMessage;
+
+    
+            if (SelectedIRCColorCode == 99 || SelectedIRCColorCode == 100 || SelectedIRCColorCode == 101 || SelectedIRCColorCode == 102)
+            {
+                System.Collections.Generic.List<int> colorPool;
+                if (SelectedIRCColorCode == 99)
+                    colorPool = Enumerable.Range(0, 16).ToList();
+                else if (SelectedIRCColorCode == 100)
+                    colorPool = new System.Collections.Generic.List<int> { 4, 5, 7, 8 };
+                else if (SelectedIRCColorCode == 101)
+                    colorPool = new System.Collections.Generic.List<int> { 2, 10, 11, 12 };
+                else
+                    colorPool = new System.Collections.Generic.List<int> { 3, 14, 1, 13, 9, 6, 0, 12, 15, 2, 5, 7, 11, 4, 8, 10 };
+
+                var output = new System.Text.StringBuilder();
+                int lastIndex = 0;
+
+                foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
+                {
+                    if (match.Index > lastIndex)
+                    {
+                        string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
+                        foreach (char c in plainText)
+                        {
+                            int bgColor;
+                            int fgColor;
+                            if (SelectedIRCColorCode == 102)
+                            {
+                                bgColor = colorPool[random.Next(0, colorPool.Count)];
+                                fgColor = GetContrastingTextColor(bgColor);
+                            }
+                            else
+                            {
+                                fgColor = colorPool[random.Next(0, colorPool.Count)];
+                                bgColor = -1;
+                            }
+                            if (bgColor >= 0)
+                                output.Append($"\u0003{fgColor:00},{bgColor:00}{c}");
+                            else
+                                output.Append($"\u0003{fgColor:00}{c}");
+                        }
+                    }
+
+                    output.Append(match.Value);
+                    lastIndex = match.Index + match.Length;
+                }
+
+                if (lastIndex < textoParteOriginal.Length)
+                {
+                    string remainingText = textoParteOriginal.Substring(lastIndex);
+                    foreach (char c in remainingText)
+                    {
+                        int bgColor;
+                        int fgColor;
+                        if (SelectedIRCColorCode == 102)
+                        {
+                            bgColor = colorPool[random.Next(0, colorPool.Count)];
+                            fgColor = GetContrastingTextColor(bgColor);
+                        }
+                        else
+                        {
+                            fgColor = colorPool[random.Next(0, colorPool.Count)];
+                            bgColor = -1;
+                        }
+                        if (bgColor >= 0)
+                            output.Append($"\u0003{fgColor:00},{bgColor:00}{c}");
+                        else
+                            output.Append($"\u0003{fgColor:00}{c}");
+                    }
+                }
+
+                outputMessage = formatMarkers + output.ToString() + "\u000F";
+            }
+            else if (SelectedIRCColorCode >= 103 && SelectedIRCColorCode <= 106) // Grupo de Fondos
+            {
+                int iFgColor = 0;
+                int iBgColor = -1;
+
+                switch (SelectedIRCColorCode)
+                {
+                    case 103:
+                        iFgColor = 4;
+                        iBgColor = 1;
+                        break;
+                    case 104:
+                        iFgColor = 9;
+                        iBgColor = 1;
+                        break;
+                    case 105:
+                        iFgColor = 8;
+                        iBgColor = 12;
+                        break;
+                    case 106:
+                        iFgColor = 0;
+                        iBgColor = 4;
+                        break;
+                }
+
+                string fgStr = iFgColor.ToString("00");
+                string bgStr = "," + iBgColor.ToString("00");
+
+                var output = new System.Text.StringBuilder();
+                int lastIndex = 0;
+
+                foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
+                {
+                    if (match.Index > lastIndex)
+                    {
+                        string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
+                        output.Append("\u0003" + fgStr + bgStr + plainText + "\u000F");
+                    }
+                    output.Append(match.Value);
+                    lastIndex = match.Index + match.Length;
+                }
+
+                if (lastIndex < textoParteOriginal.Length)
+                {
+                    string remainingText = textoParteOriginal.Substring(lastIndex);
+                    output.Append("\u0003" + fgStr + bgStr + remainingText + "\u000F");
+                }
+
+                outputMessage = formatMarkers + output.ToString();
+            }
+            else if (SelectedIRCColorCode != -1)
+            {
+                string irRecCode = SelectedIRCColorCode.ToString("00");
+
+                var output = new System.Text.StringBuilder();
+                int lastIndex = 0;
+                foreach (System.Text.RegularExpressions.Match match in ircColorPattern.Matches(textoParteOriginal))
+                {
+                    if (match.Index > lastIndex)
+                    {
+                        string plainText = textoParteOriginal.Substring(lastIndex, match.Index - lastIndex);
+                        output.Append("\u0003" + irRecCode + plainText + "\u000F");
+                    }
+                    output.Append(match.Value);
+                    lastIndex = match.Index + match.Length;
+                }
+                if (lastIndex < textoParteOriginal.Length)
+                {
+                    string remainingText = textoParteOriginal.Substring(lastIndex);
+                    output.Append("\u0003" + irRecCode + remainingText + "\u000F");
+                }
+
+                outputMessage = formatMarkers + output.ToString();
+            }
+            else // Sin color
+            {
+                outputMessage = formatMarkers + textoParteOriginal;
+            }
+            return outputMessage;
         }
 
 

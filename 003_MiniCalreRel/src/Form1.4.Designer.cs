@@ -64,6 +64,7 @@ namespace Mini_CalreRel
             ToolStripSeparator4 = new System.Windows.Forms.ToolStripSeparator();
             ListaCanalesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             StatusStrip1 = new System.Windows.Forms.StatusStrip();
+            TopText = new System.Windows.Forms.Label();
             TabControl1.SuspendLayout();
             ContextMenuStrip1.SuspendLayout();
             TabPage1.SuspendLayout();
@@ -86,11 +87,11 @@ namespace Mini_CalreRel
             TabControl1.DrawMode = System.Windows.Forms.TabDrawMode.OwnerDrawFixed;
             TabControl1.Font = new System.Drawing.Font("Tahoma", 10.2f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
             TabControl1.HotTrack = true;
-            TabControl1.Location = new System.Drawing.Point(-4, 36);
+            TabControl1.Location = new System.Drawing.Point(-4, 64);
             TabControl1.Margin = new System.Windows.Forms.Padding(0);
             TabControl1.Name = "TabControl1";
             TabControl1.SelectedIndex = 0;
-            TabControl1.Size = new System.Drawing.Size(1546, 515);
+            TabControl1.Size = new System.Drawing.Size(1546, 487);
             TabControl1.SizeMode = System.Windows.Forms.TabSizeMode.Fixed;
             TabControl1.TabIndex = 1;
             // 
@@ -618,6 +619,19 @@ namespace Mini_CalreRel
             ListaCanalesToolStripMenuItem.Size = new System.Drawing.Size(213, 26);
             ListaCanalesToolStripMenuItem.Text = "Listar Canales";
             // 
+            // TopText
+            // 
+            TopText.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            TopText.AutoEllipsis = true;
+            TopText.BackColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            TopText.Font = new System.Drawing.Font("Tahoma", 10.2F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            TopText.Location = new System.Drawing.Point(0, 40);
+            TopText.Name = "TopText";
+            TopText.Size = new System.Drawing.Size(1542, 24);
+            TopText.TabIndex = 45;
+            TopText.Text = "<---------|  Tema  |--------->";
+            TopText.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            // 
             // StatusStrip1
             // 
             StatusStrip1.BackColor = System.Drawing.Color.FromArgb(224, 224, 224);
@@ -655,6 +669,7 @@ namespace Mini_CalreRel
             Controls.Add(Label1);
             Controls.Add(ComboBox1);
             Controls.Add(TabControl1);
+            Controls.Add(TopText);
             Controls.Add(CheckBox3);
             Controls.Add(CheckBox2);
             Controls.Add(CheckBox1);

@@ -41,13 +41,13 @@ namespace Mini_CalreRel
 
             return null;
         }
-        private async void UpdateWindowTitle()
+        private async void UpdateTopicLabel()
         {
             // The method may be called off the UI thread. It re-queues itself through BeginInvoke
             // and returns, so TopText is only set on the UI thread.
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(UpdateWindowTitle));
+                BeginInvoke(new Action(UpdateTopicLabel));
                 return;
             }
             var activeChannel = GetActiveChannel();
@@ -90,6 +90,7 @@ namespace Mini_CalreRel
         private void Timer1_Tick(object sender, EventArgs e)
         {
             UpdateWindowTitle();
+            UpdateTopicLabel();
         }
         public void CloseAllPrivates()
         {
@@ -275,9 +276,9 @@ namespace Mini_CalreRel
                     if (e.Button == MouseButtons.Left)
                     {
                         // A plain left double click outside a link writes the waiting hint to the
-                        // server's box. That box must exist in channelTextBoxes under the current
-                        // server name.
-                        var tb = channelTextBoxes[server];
+                        // server's box, the status text (no channelTextBoxes entry is kept under
+                        // the server name).
+                        var tb = StatusTextBox;
                         DateTime now = DateTime.Now;
                         noReasonColor = Color.Black;
                         defaultColor = Color.Black;
@@ -660,7 +661,7 @@ namespace Mini_CalreRel
                     {
                         // Exceptions from this handler are swallowed, so a missing list box for
                         // the active channel ends the click silently.
-                        ProcessNextWhois();
+                        ProcessWhoisQueue();
                     }
                 }
             }
@@ -797,6 +798,7 @@ namespace Mini_CalreRel
                     SiRegUserEnListaCer(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da OP en " + canal, canal);
                 }
+                QuiebrahuevosToolStripMenuItem1_Click(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -834,6 +836,7 @@ namespace Mini_CalreRel
                     SiRegUserEnLista(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita OP en " + canal, canal);
                 }
+                QuitarOpToolStripMenuItem_Click(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -862,6 +865,7 @@ namespace Mini_CalreRel
                     SiRegUserEnLista(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da voz en " + canal, canal);
                 }
+                DarVozToolStripMenuItem_Click(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -890,6 +894,7 @@ namespace Mini_CalreRel
                     SiRegUserEnListaCer(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita voz en " + canal, canal);
                 }
+                QuitarVozToolStripMenuItem1_Click(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -929,14 +934,7 @@ namespace Mini_CalreRel
                 }
 
                 // Expulsar a cada usuario seleccionado
-                foreach (var userNick in selectedUsers)
-                {
-                    List<string> userNicks = GetAllUserNicks(userNick);
-                    foreach (var targetNick in userNicks)
-                    {
-                        irc.RfcKick(canal, targetNick, "");
-                    }
-                }
+                QuitarVozToolStripMenuItem_Click(sender, e);
 
                 await Task.Delay(2000);
                 TabControl1.SelectedIndex = 0;

@@ -22,7 +22,7 @@ namespace Mini_CalreRel
                 return;
             }
 
-            string nickname = Form1.irc.Nickname;
+            string nickname = irc.Nickname;
             Color myColor = System.Drawing.Color.FromArgb(255, 119, 255, 51);
             string Channel = e.Data.Channel;
             string estado = e.Who;
@@ -132,7 +132,7 @@ namespace Mini_CalreRel
             }
 
             joinname = false;
-            Form1.irc.RfcNames(Channel);
+            irc.RfcNames(Channel);
 
         }
         private void OnDEVoice(object sender, DevoiceEventArgs e)
@@ -143,7 +143,7 @@ namespace Mini_CalreRel
                 return;
             }
 
-            string nickname = Form1.irc.Nickname;
+            string nickname = irc.Nickname;
             Color myColor = System.Drawing.Color.FromArgb(255, 119, 255, 51);
             string Channel = e.Data.Channel;
             string estado = e.Who;
@@ -235,7 +235,7 @@ namespace Mini_CalreRel
             }
 
             joinname = false;
-            Form1.irc.RfcNames(Channel);
+            irc.RfcNames(Channel);
 
         }
 
@@ -345,7 +345,7 @@ namespace Mini_CalreRel
 
                             if (port == 6697)
                             {
-                                Form1.irc.UseSsl = true;
+                                irc.UseSsl = true;
                             }
                             else if (port == Microsoft.VisualBasic.Conversion.Val(""))
                             {
@@ -355,7 +355,9 @@ namespace Mini_CalreRel
                             }
                         }
                         // Mostrar ventana para introducir Nick
-                        if (My.MyProject.Forms.frmpass.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        // The dialog is shown on the UI thread: the default instance is reused by
+                        // Cambiar Nick, and a form must stay on the thread that created it.
+                        if ((DialogResult)Invoke(new Func<DialogResult>(() => My.MyProject.Forms.frmpass.ShowDialog())) == System.Windows.Forms.DialogResult.OK)
                         {
                             conError = false;
                             nick = My.MyProject.Forms.frmpass.nick;
@@ -389,12 +391,12 @@ namespace Mini_CalreRel
                         // Determinar el puerto al que conectar
                         if (server.ToLower().StartsWith("ssl"))
                         {
-                            Form1.irc.UseSsl = true;
+                            irc.UseSsl = true;
                             port = 6697; // Puerto seguro
                         }
                         else
                         {
-                            Form1.irc.UseSsl = false;
+                            irc.UseSsl = false;
                             port = 6667; // Puerto predeterminado
                         }
 
@@ -416,16 +418,16 @@ namespace Mini_CalreRel
                         // Solo habilitar la recodificación si no es chateamos.org
                         if (server.ToLower().Contains("chateamos.org"))
                         {
-                            Form1.irc.EnableUTF8Recode = false; // Evitar la recodificación UTF-8 para chateamos.org
+                            irc.EnableUTF8Recode = false; // Evitar la recodificación UTF-8 para chateamos.org
                         }
                         else
                         {
-                            Form1.irc.EnableUTF8Recode = true;  // Activar la recodificación UTF-8 para otros servidores
+                            irc.EnableUTF8Recode = true;  // Activar la recodificación UTF-8 para otros servidores
                         }
-                        Form1.irc.Encoding = System.Text.Encoding.Default;
-                        Form1.irc.Connect(server, port);
-                        Form1.irc.Login(nick, "\u0002✨ Mini-CalreRel[2.5] ✨\u0002 • www.chat-client.example", 0, nick, pass);
-                        Form1.irc.Listen();
+                        irc.Encoding = System.Text.Encoding.Default;
+                        irc.Connect(server, port);
+                        irc.Login(nick, "\u0002✨ Mini-CalreRel[2.5] ✨\u0002 • www.chat-client.example", 0, nick, pass);
+                        irc.Listen();
 
 
                     }
@@ -446,7 +448,7 @@ namespace Mini_CalreRel
                     Button4.Enabled = true;
                     try
                     {
-                        Form1.irc.WriteLine("QUIT :" + tituloquit, Priority.Critical);
+                        irc.WriteLine("QUIT :" + tituloquit, Priority.Critical);
                         OnDisconnected(this, new EventArgs());
                         TabControl1.SelectedIndex = 0;
                     }
@@ -465,7 +467,7 @@ namespace Mini_CalreRel
             if (Operators.CompareString(Button4.Text, "DESCONECTAR", true) == 0)
             {
                 conError = true;
-                Form1.irc.WriteLine("QUIT :" + tituloquit, Priority.Critical);
+                irc.WriteLine("QUIT :" + tituloquit, Priority.Critical);
             }
         }
         private void OnConnecting(object sender, EventArgs e)
@@ -473,7 +475,7 @@ namespace Mini_CalreRel
 
             string timestamp = DateTime.Now.ToString("dd/MM/yyyy HH:mm");
 
-            if (Form1.irc.UseSsl)
+            if (irc.UseSsl)
             {
                 AppendText(StatusTextBox, "\r\n\r\n" + timestamp + " - ", Color.Black, false, null, false, TabControl1);
                 DecodeAndDisplayColors("\u00030,3\u0002 Conectando al servidor...📡 ", StatusTextBox, null, TabControl1);

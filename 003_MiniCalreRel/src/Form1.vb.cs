@@ -1,7 +1,6 @@
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using Meebey.SmartIrc4net;
-using clsTimer;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -18,7 +17,6 @@ using static System.Windows.Forms.VisualStyles.VisualStyleElement.Window;
 
 namespace Mini_CalreRel
 {
-    [DesignerGenerated()]
     public partial class Form1 : System.Windows.Forms.Form
     {
 
@@ -137,6 +135,11 @@ namespace Mini_CalreRel
 
         private void OnWhois(object sender, WhoEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => OnWhois(sender, e)));
+                return;
+            }
             try
             {
                 string cloneKey = e.WhoInfo.Host;
@@ -228,7 +231,7 @@ namespace Mini_CalreRel
                 }
 
                 // Each reply triggers the next queued lookup, so lookups run one at a time.
-                ProcessNextWhois();
+                ProcessWhoisQueue();
 
             }
             catch (Exception ex)

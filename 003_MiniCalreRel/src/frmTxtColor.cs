@@ -1109,7 +1109,7 @@ namespace Mini_CalreRel
                         }
 
                         // Y en el append:
-                        mainForm.AppendText(mainForm.StatusTextBox, "\r\n" + timestamp + " - 🎨 Has cambiado el color de escritura a ");
+                        mainForm.AppendText(mainForm.StatusTextBox, "\r\n" + timestamp + " - 🎨 Has cambiado el color de escritura a ", Color.Black);
 
                         // Muestra correctamente el nombre según tipo
                         if (code == 99)
@@ -1309,7 +1309,7 @@ namespace Mini_CalreRel
                             mainForm.AppendText(mainForm.StatusTextBox, colorName, c, mainForm.IsBold, null, mainForm.IsItalic, null, mainForm.IsUnderline);
                         }
 
-                        mainForm.AppendText(mainForm.StatusTextBox, ". ⚠️ AVISO: Algunos canales no permiten el uso de colores, o bien los restringen según el criterio de sus administradores, a ciertos momentos u ocasiones.\r\n");
+                        mainForm.AppendText(mainForm.StatusTextBox, ". ⚠️ AVISO: Algunos canales no permiten el uso de colores, o bien los restringen según el criterio de sus administradores, a ciertos momentos u ocasiones.\r\n", Color.Black);
                         mainForm.HighlightTab("Estado");
                         // The style settings are written before TxtColor and saved once, so all
                         // four values reach the settings store together.

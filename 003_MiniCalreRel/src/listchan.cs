@@ -126,7 +126,7 @@ namespace Mini_CalreRel {
         }
 
         private void listchan_Load(object sender, System.EventArgs e) {
-            this.Icon = Resources.Resources.ico14;
+            this.Icon = My.Resources.Resources.ico14;
             this.ListView1.View = System.Windows.Forms.View.Details;
             this.ListView1.Columns.Add("Canales", 125);
             this.ListView1.Columns.Add("Usuarios", 65);

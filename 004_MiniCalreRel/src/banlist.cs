@@ -74,7 +74,7 @@ namespace Mini_CalreRel
             // ListView1
             // 
             ListView1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-            ListView1.Columns.AddRange(new ColumnHeader[] { Nick, Mascara, ColumnHeader1, ColumnHeader2 });
+            ListView1.Columns.AddRange(new ColumnHeader[] { Mascara, ColumnHeader1, ColumnHeader2 });
             ListView1.Font = new System.Drawing.Font("Microsoft Sans Serif", 9f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, (byte)0);
             ListView1.FullRowSelect = true;
             ListView1.GridLines = true;
@@ -140,8 +140,8 @@ namespace Mini_CalreRel
                 return;
             }
             var selectedItem = ListView1.SelectedItems[0];
-            // Column 1 is Mascara, since the columns are added as Nick, Mascara, Autor, Hora.
-            var banMask = selectedItem.SubItems[1].Text;
+            // Column 0 is Mascara, since the columns are added as Mascara, Autor, Hora.
+            var banMask = selectedItem.SubItems[0].Text;
             mainForm.irc.Unban(channel, banMask);
             // The index is read before removal so the same position can be reselected. With 5
             // items and the last one removed, newIndex = Min(4, 3) = 3.
@@ -154,6 +154,17 @@ namespace Mini_CalreRel
                 ListView1.Items[newIndex].Focused = true;
                 ListView1.Select();
             }
+        }
+
+        /// <summary>
+        /// Fits the window to the columns once AjustarColumna has sized them to their text; the
+        /// list is anchored left and right, so it follows, and Quitar Ban stays centred under it.
+        /// </summary>
+        public void AjustarAnchoFormulario()
+        {
+            int ancho = ListView1.Columns.Cast<ColumnHeader>().Sum(c => c.Width) + SystemInformation.VerticalScrollBarWidth + 4;
+            ClientSize = new Size(Math.Max(ancho, Button1.Width + 20), ClientSize.Height);
+            Button1.Left = (ClientSize.Width - Button1.Width) / 2;
         }
 
         private void banlist_FormClosing(object sender, FormClosingEventArgs e)

@@ -45,8 +45,12 @@ namespace Meebey.SmartIrc4net
         // prefix modes and list/key modes always take a parameter, "set-only" modes only when set.
         private string _prefixModes, _prefixSymbols, _paramModes, _setOnlyModes;
 
+        // The thread the client was made on (a window's UI thread): events are raised there.
+        private readonly SynchronizationContext _context;
+
         public IrcClient()
         {
+            _context = SynchronizationContext.Current;
             ResetServerModes();
         }
 
@@ -296,7 +300,7 @@ namespace Meebey.SmartIrc4net
             switch (type)
             {
                 case SendType.Action:
-                    WriteLine("PRIVMSG " + destination + " :\x01ACTION " + message + "\x01");
+                    WriteLine("PRIVMSG " + destination + " :\u0001ACTION " + message + "\x01");
                     break;
                 case SendType.Notice:
                     WriteLine("NOTICE " + destination + " :" + message);
@@ -368,11 +372,26 @@ namespace Meebey.SmartIrc4net
         private static bool IsChannelName(string s) =>
             !string.IsNullOrEmpty(s) && s.Length > 1 && "#&!+".IndexOf(s[0]) >= 0 && s.IndexOf(' ') < 0 && s.IndexOf(',') < 0;
 
-        /// <summary>Calls each handler in turn; a handler's exception is logged and does not stop the others.</summary>
+        /// <summary>
+        /// Calls each handler in turn, on the thread the client was made on when that thread has a
+        /// synchronization context (the program's window), waiting for them as the listening thread;
+        /// a handler's exception is logged and does not stop the others.
+        /// </summary>
         private void Fire(Delegate handlers, EventArgs args)
         {
             if (handlers == null)
                 return;
+            if (_context != null && SynchronizationContext.Current != _context)
+            {
+                try { _context.Send(_ => CallHandlers(handlers, args), null); }
+                catch (Exception ex) { Trace.WriteLine("SmartIrc4net: could not raise an event: " + ex.Message); }
+                return;
+            }
+            CallHandlers(handlers, args);
+        }
+
+        private void CallHandlers(Delegate handlers, EventArgs args)
+        {
             foreach (var handler in handlers.GetInvocationList())
             {
                 try { handler.DynamicInvoke(this, args); }

@@ -3,7 +3,7 @@ namespace Mini_CalreRel.My
     [global::System.Runtime.CompilerServices.CompilerGenerated()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "10.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    internal partial class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.ApplicationBase
+    internal partial class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.WindowsFormsApplicationBase
     {
         [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public MyApplication() : 
@@ -12,7 +12,7 @@ namespace Mini_CalreRel.My
             this.IsSingleInstance = true;
             this.EnableVisualStyles = true;
             this.SaveMySettingsOnExit = true;
-            this.ShutDownStyle = global::Microsoft.VisualBasic.ApplicationServices.ShutdownMode.AfterMainFormCloses;
+            this.ShutdownStyle = global::Microsoft.VisualBasic.ApplicationServices.ShutdownMode.AfterMainFormCloses;
         }
         
         [global::System.Diagnostics.DebuggerStepThroughAttribute()]

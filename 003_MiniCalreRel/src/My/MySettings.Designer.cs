@@ -12,13 +12,11 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace Mini_CalreRel.My
 {
-    [GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.12.0.0")]
     [EditorBrowsable(EditorBrowsableState.Advanced)]
-    internal sealed class MySettings : ApplicationSettingsBase
+    internal sealed partial class MySettings : ApplicationSettingsBase
     {
         private static bool addedHandler;
 
-        private static MySettings defaultInstance = (MySettings)SettingsBase.Synchronized(new MySettings());
 
         private static object addedHandlerLockObject = RuntimeHelpers.GetObjectValue(new object());
 
