@@ -238,11 +238,12 @@ namespace Mini_CalreRel
                 // saveChannels saves the settings again, and only when at least one tab exists.
                 // With no tabs the previous channel list stays stored.
                 saveChannels();
-                // QUIT is queued with Critical priority after all settings are saved, and
-                // Application.Exit follows. Any exception inside this block is swallowed and
-                // e.Cancel is left false, so the window still closes.
+                // QUIT is queued with Critical priority after all settings are saved. Any
+                // exception inside this block is swallowed and e.Cancel is left false, so the
+                // window still closes, and with it the application (ShutdownStyle
+                // AfterMainFormCloses) and its other windows; Application.Exit here raised this
+                // handler again for the main window, asking once more.
                 irc.WriteLine("QUIT :" + tituloquit, Priority.Critical);
-                Application.Exit();
             }
             catch (Exception ex)
             {

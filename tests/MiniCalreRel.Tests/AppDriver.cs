@@ -120,6 +120,14 @@ namespace MiniCalreRel.Tests
             });
         }
 
+        /// <summary>Waits for a message box (by its caption) and presses one of its buttons.</summary>
+        public void AnswerMessageBox(string caption, string button)
+        {
+            Form box = null;
+            WaitUntil(() => (box = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == caption && f.Visible))) != null, "the message box " + caption);
+            Ui(() => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick());
+        }
+
         public string StatusText => Ui(() => Form.StatusTextBox.Text);
 
         public bool Connected => Ui(() => Form.Button4.Text == "DESCONECTAR");

@@ -111,6 +111,14 @@ namespace MiniCalreRel.Tests
         }
 
         [Fact]
+        public void ClosingTheWindowAsksFirst()
+        {
+            app.Form.BeginInvoke(new Action(app.Form.Close));
+            app.AnswerMessageBox("Mini-CalreRel 2.5 - Confirmar salida", "No");
+            AppDriver.WaitUntil(() => app.Ui(() => !app.Form.IsDisposed && app.Form.Visible), "the window to stay open");
+        }
+
+        [Fact]
         public void AnEmptyNickIsRefused()
         {
             app.Disconnect();
