@@ -19,6 +19,10 @@ namespace Mini_CalreRel
             using (BufferedGraphics bufferedGraphics = BufferedGraphicsManager.Current.Allocate(e.Graphics, e.Bounds))
             {
                 Graphics g = bufferedGraphics.Graphics;
+                // The item is drawn at e.Bounds; a buffer that is not already offset to the item
+                // (Mono's starts at the item's corner) is moved there.
+                if (g.Transform.IsIdentity)
+                    g.TranslateTransform(-e.Bounds.X, -e.Bounds.Y);
 
                 g.Clear(listBoxSender.BackColor);
 
