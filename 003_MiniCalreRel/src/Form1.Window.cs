@@ -200,7 +200,7 @@ namespace Mini_CalreRel
         /// </summary>
         private string NickWhiteUnderline(string listNick)
         {
-            return listNick.TrimStart('@', '+', '%');
+            return LimpiarPrefijos(listNick);
         }
 
         private async Task ReceiveChannelInfoAsync(string channel)

@@ -135,11 +135,6 @@ namespace Mini_CalreRel
 
         private void OnWhois(object sender, WhoEventArgs e)
         {
-            if (InvokeRequired)
-            {
-                Invoke(new MethodInvoker(() => OnWhois(sender, e)));
-                return;
-            }
             try
             {
                 string cloneKey = e.WhoInfo.Host;
