@@ -265,7 +265,7 @@ namespace Mini_CalreRel
                 case Keys.Return when ((ListBox)sender).SelectedIndices.Count < 11:
                     {
                         var listbox = (ListBox)sender;
-                        if (listbox == null || listbox.SelectedIndex <= 0)
+                        if (listbox == null || listbox.SelectedIndex < 0)
                         {
                             break;
                         }

@@ -303,14 +303,6 @@ namespace Mini_CalreRel
 
             string cambios = string.Join(" ", modos);
 
-            if (onemode == true && altern > 1)
-            {
-                // Example: "+n" and "+t" are joined as "+n +t"; Substring(3) leaves "+t", dropping
-                // the first entry and its separating space.
-                cambios = cambios.Substring(3);
-                onemode = false;
-            }
-
             // The mode line is written only while CheckBox3 is checked.
             if (CheckBox3.Checked == true)
             {
@@ -385,18 +377,21 @@ namespace Mini_CalreRel
         private void OnQueryAction(object sender, ActionEventArgs e)
         {
             bool bloqPriv = false;
-            string channel = e.Data.Channel;
-            // Private actions are dropped when the block flag stored under this message's channel
-            // key is true.
-            if (bloquearPrivadosPorCanal.ContainsKey(channel))
-                bloqPriv = bloquearPrivadosPorCanal[channel];
+            // Private actions are dropped when the sender is in a channel whose block flag is set,
+            // as OnQueryMessage drops private messages.
+            foreach (var canal in bloquearPrivadosPorCanal.Keys)
+            {
+                if (bloquearPrivadosPorCanal[canal] && usuariosPorCanal.ContainsKey(canal) &&
+                    usuariosPorCanal[canal].Contains(e.Data.Nick))
+                    bloqPriv = true;
+            }
             if (bloqPriv == false)
             {
                 QueryAcc = true;
                 Invoke(new Action(() =>
                 {
                     string query = e.Data.Nick;
-                    string Acc = "* " + e.Who + " " + e.Data.Message + " *** [" + DateTime.Now.ToString("HH:mm") + "]";
+                    string Acc = "* " + e.Who + " " + e.ActionMessage + " *** [" + DateTime.Now.ToString("HH:mm") + "]";
                     bool tabExists = false;
 
                     foreach (TabPage tab in TabControl1.TabPages)

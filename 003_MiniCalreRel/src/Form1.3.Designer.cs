@@ -626,13 +626,5 @@ namespace Mini_CalreRel
                 AppendText(StatusTextBox, "Nivel " + Conversions.ToString(lvl) + "\r\n", Color.Black, true, null, false, TabControl1, false);
             }
         }
-
-        private System.Threading.Tasks.Task Getlvl(string channel)
-        {
-
-            var task = new System.Threading.Tasks.Task(() => CheckLvl(channel));
-            task.Start();
-            return task;
-        }
     }
 }

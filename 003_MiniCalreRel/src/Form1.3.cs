@@ -739,12 +739,12 @@ namespace Mini_CalreRel
             if (string.IsNullOrWhiteSpace(currentInput))
                 return;
 
-            var items = listBox.Items.Cast<string>().ToList();
+            var items = listBox.Items.Cast<string>().Select(item => item.TrimStart('@', '+', '%')).ToList();
 
             // The current match list is kept while any entry still starts with the typed word, so
             // repeated calls cycle through it. With ["mark","martin"], "ma" gives "mark", then
-            // "martin", then back to "mark". List entries carry their @, + or % prefix, so such
-            // nicks only match when the typed word starts with that symbol.
+            // "martin", then back to "mark". List entries are matched without their @, + or %
+            // prefix.
             if (currentMatches.Count == 0 || !currentMatches.Any(item => item.StartsWith(currentInput, StringComparison.OrdinalIgnoreCase)))
             {
                 currentMatches = items.Where(item => item.StartsWith(currentInput, StringComparison.OrdinalIgnoreCase)).ToList();

@@ -92,9 +92,6 @@ namespace Mini_CalreRel
                 AppendText(StatusTextBox, "\r\n" + time + " - ✔ Has entrado 🚪 en el canal ", Color.Black, false, null, false, TabControl1, false);
                 AppendText(StatusTextBox, e.Data.Channel + "\r\n", Color.Black, true, null, false, TabControl1, false);
 
-                // Getlvl receives the lower-cased channel name, while CheckLvl receives the name
-                // as the server sent it.
-                Getlvl(strChannel.ToLower());
                 CheckLvl(strChannel);
 
                 // Our own nick is also recorded under our host, so hosts we share with other users

@@ -1069,44 +1069,17 @@ namespace Mini_CalreRel
         private async void SalirYEntrarToolStripMenuItem_Click(object sender, EventArgs e)
         {
             var localCanal = GetActiveChannel(); if (string.IsNullOrEmpty(localCanal)) return;
-            var localUserBox = channelListBoxes[localCanal];
 
-            if (isConnected && localUserBox.SelectedItems.Count > 0)
+            if (isConnected)
             {
-                var canal = localCanal;
-                var selectedUsers = new List<string>();
-
-                // Procesar usuarios seleccionados
-                foreach (var item in localUserBox.SelectedItems)
-                {
-                    // Items keep their @, + or % prefix here as well. This path only kicks and
-                    // sets no ban.
-                    selectedUsers.Add(item.ToString());
-                }
-
-                string banKick = string.Join(", ", selectedUsers);
-                var result = MessageBox.Show($"¿Seguro que quieres expulsar a {banKick} del canal?",
-                                             string.Empty,
-                                             MessageBoxButtons.OKCancel,
-                                             MessageBoxIcon.Warning);
-
-                if (result == DialogResult.Cancel)
-                {
-                    return;
-                }
-
-                // Expulsar a cada usuario seleccionado
-                foreach (var userNick in selectedUsers)
-                {
-                    List<string> userNicks = GetAllUserNicks(userNick);
-                    foreach (var targetNick in userNicks)
-                    {
-                        irc.RfcKick(canal, targetNick, "");
-                    }
-                }
-
-                await Task.Delay(2000);
+                // Salir y entrar al canal: partJoin keeps the tab in its place.
+                partJoin = true;
+                irc.RfcPart(localCanal);
+                await Task.Delay(500);
+                // Estado is shown meanwhile: under Mono a page inserted at the selected index is
+                // not drawn when it is selected.
                 TabControl1.SelectedIndex = 0;
+                irc.RfcJoin(localCanal);
             }
         }
         private void ListaBaneosToolStripMenuItem_Click(object sender, EventArgs e)

@@ -21,7 +21,6 @@ namespace Mini_CalreRel
             int num2 = 0;
             foreach (string text in irc.JoinedChannels)
             {
-                await Getlvl(text);
                 CheckLvl(text);
                 // The first nine channels are spaced 300 ms apart. Every later channel waits 600
                 // ms.

@@ -162,10 +162,10 @@ namespace Mini_CalreRel
                 if (!clones[cloneKey].Contains(e.WhoInfo.Nick))
                     clones[cloneKey].Add(e.WhoInfo.Nick);
 
-                // The list includes the queried nick itself, so a host with a single user still
-                // prints that user's nick on the Clones line.
+                // The list includes the queried nick itself, so the Clones line is printed only
+                // when the host holds another connected nick.
                 var filtered = clones[cloneKey].Where(n => nicksConectadosGlobal.ContainsKey(n)).ToList();
-                if (filtered.Count > 0)
+                if (filtered.Count > 1)
                 {
                     clonacion = $"{string.Join(", ", filtered)}";
                 }
@@ -418,6 +418,14 @@ namespace Mini_CalreRel
                         if (!channelMessageHistories.ContainsKey(currentChannel))
                             break;
 
+                        // Pressing Down while the box holds the newest entry clears it, giving an
+                        // empty line past the end of history.
+                        if (currentChannelHistoryIndexes[currentChannel] == channelMessageHistories[currentChannel].Count - 1
+                            && Operators.CompareString(textBox.Text, channelMessageHistories[currentChannel].Last(), true) == 0)
+                        {
+                            textBox.Clear();
+                        }
+
                         while (currentChannelHistoryIndexes[currentChannel] < channelMessageHistories[currentChannel].Count - 1)
                         {
                             currentChannelHistoryIndexes[currentChannel]++;
@@ -428,14 +436,6 @@ namespace Mini_CalreRel
                                 textBox.SelectionStart = textBox.Text.Length;
                                 break;
                             }
-                        }
-
-                        // Pressing Down on the newest entry clears the box, giving an empty line
-                        // past the end of history.
-                        if (currentChannelHistoryIndexes[currentChannel] == channelMessageHistories[currentChannel].Count - 1
-                            && Operators.CompareString(textBox.Text, channelMessageHistories[currentChannel].Last(), true) == 0)
-                        {
-                            textBox.Clear();
                         }
                         break;
                     }

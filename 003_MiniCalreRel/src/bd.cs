@@ -1193,9 +1193,8 @@ namespace Mini_CalreRel
                             }
                             return;
                         }
-                        // The join is retried on joinBancanal, not on the channel parsed from this
-                        // reply.
-                        form.irc.RfcJoin(form.joinBancanal, channelKey);
+                        // The join is retried on the channel parsed from this reply.
+                        form.irc.RfcJoin(target, channelKey);
                         form.boolpass = true;
                         if (listForm != null)
                         {

@@ -245,6 +245,7 @@ namespace Mini_CalreRel
 				{
 					this.mainForm.reJoin();
 				});
+				this.canal = "";
 				this.mainForm.privFocus = false;
 				base.Close();
 			}
@@ -286,6 +287,7 @@ namespace Mini_CalreRel
 				{
 					this.mainForm.reJoin();
 				});
+				this.canal = "";
 				this.mainForm.privFocus = false;
 				base.Close();
 			}

@@ -313,6 +313,7 @@ namespace Meebey.SmartIrc4net
 
         public void RfcJoin(string channel) => WriteLine("JOIN " + channel);
         public void RfcJoin(string channel, string key) => WriteLine("JOIN " + channel + " " + key);
+        public void RfcPart(string channel) => WriteLine("PART " + channel);
         public void RfcPart(string channel, string partMessage) => WriteLine("PART " + channel + " :" + partMessage);
 
         public void RfcKick(string channel, string nickname, string comment)

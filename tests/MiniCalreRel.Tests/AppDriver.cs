@@ -128,6 +128,44 @@ namespace MiniCalreRel.Tests
             Ui(() => box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick());
         }
 
+        /// <summary>Answers the program's InputBox (found by its title) with the text and OK.</summary>
+        public void AnswerInputBox(string title, string text)
+        {
+            Form box = null;
+            WaitUntil(() => (box = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible))) != null, "the input box " + title);
+            box.Invoke(new Action(() =>
+            {
+                var controls = All(box).ToList();
+                controls.OfType<TextBox>().First().Text = text;
+                controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Aceptar").PerformClick();
+            }));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        /// <summary>Hands raw lines to the IRC client as its listener thread does with what the server sends.</summary>
+        public void Feed(params string[] lines)
+        {
+            var handleLine = Form.irc.GetType().GetMethod("HandleLine", BindingFlags.Instance | BindingFlags.NonPublic);
+            var listener = new Thread(() =>
+            {
+                foreach (string line in lines)
+                    handleLine.Invoke(Form.irc, new object[] { line });
+            });
+            listener.Start();
+            listener.Join();
+        }
+
+        /// <summary>Leaves the open channels named with the prefix: the server lets a user be in ten at most.</summary>
+        public void LeaveChannels(string prefix)
+        {
+            string[] open = Ui(() => Form.channelTabs.Keys.Where(c => c.StartsWith(prefix)).ToArray());
+            foreach (string channel in open)
+                Ui(() => Form.irc.RfcPart(channel, prefix.TrimStart('#')));
+            WaitUntil(() => !Ui(() => Form.channelTabs.Keys.Any(c => open.Contains(c))), "our channels to close");
+        }
+
         public string StatusText => Ui(() => Form.StatusTextBox.Text);
 
         public bool Connected => Ui(() => Form.Button4.Text == "DESCONECTAR");

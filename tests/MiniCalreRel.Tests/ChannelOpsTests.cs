@@ -366,6 +366,58 @@ namespace MiniCalreRel.Tests
             }
         }
 
+        [Fact]
+        public void InfoUsuario_ShowsClonesOnlyWhenTheHostHoldsAnotherNick()
+        {
+            string channel = JoinNewChannel();
+            // Users on ::1, a host apart from ours (127.0.0.1).
+            using (var lone = new RawIrcUser(Unique("h6s"), "::1"))
+            {
+                lone.Join(channel);
+                WaitItem(channel, lone.Nick);
+                Assert.DoesNotContain("Clones:", InfoLine(channel, lone.Nick));
+                using (var twin = new RawIrcUser(Unique("h6t"), "::1"))
+                {
+                    twin.Join(channel);
+                    WaitItem(channel, twin.Nick);
+                    string line = InfoLine(channel, lone.Nick);
+                    Assert.Contains("Clones: ", line);
+                    Assert.Contains(lone.Nick, line.Substring(line.IndexOf("Clones: ")));
+                    Assert.Contains(twin.Nick, line);
+                }
+            }
+        }
+
+        /// <summary>Info Usuario on the nick; returns the "➔ Nick:" line of the info block it adds to Estado.</summary>
+        private string InfoLine(string channel, string nick)
+        {
+            int before = App.Ui(() => F.StatusTextBox.Text.Length);
+            Select(channel, nick);
+            App.ClickLater(F.InfoToolStripMenuItem);
+            AppDriver.WaitUntil(() => App.StatusText.IndexOf("➔ Hostname: ~" + nick + "@", before) >= 0, "the info block of " + nick, TimeSpan.FromSeconds(20));
+            string block = App.StatusText.Substring(before);
+            int start = block.IndexOf("➔ Nick: " + nick);
+            return block.Substring(start, block.IndexOf("➔ Hostname:", start) - start);
+        }
+
+        [Fact]
+        public void ModeLineFromAnotherUser_ListsEveryModeOfTheChange()
+        {
+            string channel = Unique("#h6m");
+            using (var user = new RawIrcUser(Unique("h6u")))
+            {
+                user.Join(channel);
+                joined.Add(channel);
+                App.Ui(() => F.irc.RfcJoin(channel));
+                AppDriver.WaitUntil(() => App.Ui(() => F.channelListBoxes.ContainsKey(channel)), "the tab of " + channel);
+                WaitItem(channel, "@" + user.Nick);
+                user.Send("MODE " + channel + " +mi");
+                user.Send("MODE " + channel + " -mi");
+                AppDriver.WaitUntil(() => ChannelText(channel).Contains("ha puesto modo [-m -i]"), "the -m -i mode line");
+                Assert.Contains(user.Nick + " ha puesto modo [+m +i] en el canal", ChannelText(channel));
+            }
+        }
+
         // ------------------------------------------------------------------ rules the jobs rest on
 
         [Fact]

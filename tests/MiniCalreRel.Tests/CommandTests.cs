@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Meebey.SmartIrc4net;
 using Mini_CalreRel;
@@ -14,7 +15,7 @@ namespace MiniCalreRel.Tests
     /// them named as the network services) or in the Estado text.
     /// </summary>
     [Collection("ngircd")]
-    public class CommandTests
+    public class CommandTests : IDisposable
     {
         private static readonly AppDriver App = AppDriver.Instance;
         private readonly string me;
@@ -23,6 +24,8 @@ namespace MiniCalreRel.Tests
         {
             me = App.EnsureConnected("h5cmd");
         }
+
+        public void Dispose() => App.LeaveChannels("#h5");
 
         // ------------------------------------------------------------------ helpers
 
@@ -331,7 +334,68 @@ namespace MiniCalreRel.Tests
             Assert.Equal(sent + 1, Count("Comando enviado."));
         }
 
+        [Fact]
+        public void Join_IntoAKeyedChannel_AsksTheKeyAndRetriesThatChannel()
+        {
+            // A rejoin (F1, F3) earlier in the session leaves isRejoin set, which skips the key box;
+            // this is the fresh connection's state.
+            App.Ui(() => F.isRejoin = false);
+            JoinNewChannel();
+            using (var user = new RawIrcUser(Unique("h5u")))
+            {
+                string keyed = Unique("#h5k");
+                user.Join(keyed);
+                user.Send("MODE " + keyed + " +k abc");
+                user.WaitFor(l => RawIrcUser.Command(l) == "MODE" && l.Contains(" " + keyed + " +k"));
+
+                Send("/j " + keyed.Substring(1));
+                // ngircd words its 475 otherwise, so the refusal comes in the network's words; the
+                // client hands it on while the key box is open.
+                var refusal = new Thread(() => App.Feed(":irc.test.local 475 " + me + " " + keyed + " :Cannot join channel (incorrect channel key)"));
+                refusal.Start();
+                App.AnswerInputBox("Unirse al Canal con contraseña", "abc");
+                refusal.Join();
+                user.WaitFor(l => l.StartsWith(":" + me + "!") && l.EndsWith(" JOIN :" + keyed));
+                AppDriver.WaitUntil(() => App.Ui(() => F.channelTabs.ContainsKey(keyed)), "the tab of " + keyed);
+            }
+        }
+
         // ------------------------------------------------------------------ per-network branches
+
+        [Fact]
+        public void RegisteredNick_JoiningAChannelItFounded_WritesOneAccessLinePerJoin()
+        {
+            string channel = Unique("#h5f");
+            string access = "Eres el/la Fundador/a 👑 del canal " + channel;
+            using (var nickService = new RawIrcUser("NiCK"))
+            {
+                try
+                {
+                    // The network marks the nick registered; NiCK answers LISTCHANS with the channel.
+                    App.Feed(":" + me + " MODE " + me + " :+r");
+                    nickService.WaitFor(l => IsPrivmsg(l, "NiCK", "LISTCHANS"));
+                    nickService.Send("PRIVMSG " + me + " :Mostrando los canales de " + me);
+                    nickService.Send("PRIVMSG " + me + " :" + channel);
+                    nickService.Send("PRIVMSG " + me + " : ");
+                    AppDriver.WaitUntil(() => App.Ui(() => F.canalesFundador.Contains(channel)), channel + " among our founded channels");
+
+                    int lines = Count("Eres el/la ");
+                    for (int join = 1; join <= 5; join++)
+                    {
+                        App.Ui(() => F.irc.RfcJoin(channel));
+                        WaitCount(access, join - 1);
+                        App.Ui(() => F.irc.RfcPart(channel, ""));
+                        AppDriver.WaitUntil(() => App.Ui(() => !F.channelTabs.ContainsKey(channel)), "the tab of " + channel + " to close");
+                    }
+                    Assert.Equal(5, Count(access));
+                    Assert.Equal(lines + 5, Count("Eres el/la "));
+                }
+                finally
+                {
+                    App.Feed(":" + me + " MODE " + me + " :-r");
+                }
+            }
+        }
 
         [Fact]
         public void HispanoServer_SetsModeNiAfterTheMotd_AndOwn307AsksNiCKForListchans()

@@ -86,5 +86,26 @@ namespace MiniCalreRel.Tests
                 App.Ui(() => F.privateChatForms[user.Nick].Close());
             }
         }
+
+        [Fact]
+        public void PrivateAction_ShowsTheActionTextInTheNicksTab()
+        {
+            App.Ui(() => F.CheckBox1.Checked = false);
+            try
+            {
+                using (var user = new RawIrcUser(Unique("h4u")))
+                {
+                    user.Send("PRIVMSG " + me + " :\u0001ACTION te manda saludos\u0001");
+                    TabPage tab = null;
+                    AppDriver.WaitUntil(() => (tab = App.Ui(() => F.TabControl1.TabPages.Cast<TabPage>().FirstOrDefault(t => t.Text == user.Nick))) != null, "the tab of " + user.Nick);
+                    Assert.StartsWith("* " + user.Nick + " te manda saludos *** [", App.Ui(() => tab.Controls["Query_" + user.Nick].Text));
+                    App.Ui(() => F.TabControl1.TabPages.Remove(tab));
+                }
+            }
+            finally
+            {
+                App.Ui(() => F.CheckBox1.Checked = true);
+            }
+        }
     }
 }

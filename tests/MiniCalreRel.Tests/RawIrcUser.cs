@@ -29,7 +29,7 @@ namespace MiniCalreRel.Tests
         public RawIrcUser(string nick, string host = NgircdFixture.Host, int port = NgircdFixture.Port)
         {
             Nick = nick;
-            _tcp = new TcpClient { NoDelay = true };
+            _tcp = new TcpClient(host.Contains(":") ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork) { NoDelay = true };
             _tcp.Connect(host, port);
             _stream = _tcp.GetStream();
             _reader = new Thread(ReadLoop) { IsBackground = true, Name = "RawIrcUser " + nick };

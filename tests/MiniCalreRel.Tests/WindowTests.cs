@@ -30,14 +30,7 @@ namespace MiniCalreRel.Tests
             me = App.EnsureConnected("h7w");
         }
 
-        /// <summary>Leaves the channels the test opened: the server lets a user be in ten at most.</summary>
-        public void Dispose()
-        {
-            string[] open = App.Ui(() => F.channelTabs.Keys.Where(c => c.StartsWith("#h7")).ToArray());
-            foreach (string channel in open)
-                App.Ui(() => F.irc.RfcPart(channel, "h7"));
-            AppDriver.WaitUntil(() => !App.Ui(() => F.channelTabs.Keys.Any(c => open.Contains(c))), "our channels to close");
-        }
+        public void Dispose() => App.LeaveChannels("#h7");
 
         // ------------------------------------------------------------------ helpers
 
@@ -70,40 +63,11 @@ namespace MiniCalreRel.Tests
         private void CallLater(string method, params object[] args) =>
             F.BeginInvoke(new Action(() => typeof(Form1).GetMethod(method, Private).Invoke(F, args)));
 
-        /// <summary>Answers the program's InputBox (found by its title) with the text and OK.</summary>
-        private void AnswerInputBox(string title, string text)
-        {
-            Form box = null;
-            AppDriver.WaitUntil(() => (box = App.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == title && f.Visible))) != null, "the input box " + title);
-            box.Invoke(new Action(() =>
-            {
-                var controls = All(box).ToList();
-                controls.OfType<TextBox>().First().Text = text;
-                controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Aceptar").PerformClick();
-            }));
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-
         private void CloseListWindows() => App.Ui(() =>
         {
             foreach (var list in Application.OpenForms.OfType<listchan>().ToList())
                 list.Close();
         });
-
-        /// <summary>Hands raw lines to the IRC client as its listener thread does with what the server sends.</summary>
-        private void Feed(params string[] lines)
-        {
-            var handleLine = F.irc.GetType().GetMethod("HandleLine", Private);
-            var listener = new Thread(() =>
-            {
-                foreach (string line in lines)
-                    handleLine.Invoke(F.irc, new object[] { line });
-            });
-            listener.Start();
-            listener.Join();
-        }
 
         /// <summary>The font of the text's last visible character.</summary>
         private string LastFont(string channel) => App.Ui(() =>
@@ -146,7 +110,7 @@ namespace MiniCalreRel.Tests
             CloseListWindows();
             string nick = App.Ui(() => F.nick);
             var rows = Enumerable.Range(1, 40).Select(i => ":irc.test.local 322 " + nick + " #h7f" + i + " " + (i * 7 % 40) + " :[+nt] tema " + i);
-            Feed(new[] { ":irc.test.local 321 " + nick + " Channel :Users  Name" }.Concat(rows).Concat(new[] { ":irc.test.local 323 " + nick + " :End of /LIST" }).ToArray());
+            App.Feed(new[] { ":irc.test.local 321 " + nick + " Channel :Users  Name" }.Concat(rows).Concat(new[] { ":irc.test.local 323 " + nick + " :End of /LIST" }).ToArray());
 
             var list = App.WaitForForm<listchan>();
             AppDriver.WaitUntil(() => App.Ui(() => list.Text) == "Mini-CalreRel - Lista de Canales [40]", "the count in the list's title");
@@ -156,7 +120,7 @@ namespace MiniCalreRel.Tests
             Assert.Contains("Lista de Canales ha sido recibida correctamente.", App.StatusText);
             CloseListWindows();
 
-            Feed(":irc.test.local 321 " + nick + " Channel :Users  Name", ":irc.test.local 323 " + nick + " :End of /LIST");
+            App.Feed(":irc.test.local 321 " + nick + " Channel :Users  Name", ":irc.test.local 323 " + nick + " :End of /LIST");
             AppDriver.WaitUntil(() => App.StatusText.Contains("aún no está disponible"), "the not-ready line");
             Assert.Empty(App.Ui(() => Application.OpenForms.OfType<listchan>().ToList()));
         }
@@ -185,6 +149,41 @@ namespace MiniCalreRel.Tests
                 AppDriver.WaitUntil(() => App.Ui(() => F.channelListBoxes.ContainsKey(first) && F.channelListBoxes.ContainsKey(second)), "both tabs back");
                 AppDriver.WaitUntil(() => MySettings.Default.Channels == "", "the saved list to be cleared");
             }
+        }
+
+        [Fact]
+        public void F1InTheAbrirCanalDialog_RejoinsTheSavedChannelsOnly()
+        {
+            using (var user = new RawIrcUser(Unique("h7u")))
+            {
+                string saved = JoinWithUser(user);
+                string extra = Unique("#h7e");
+                user.Join(extra);
+                var first = AbrirCanal();
+                first.Invoke(new Action(() =>
+                {
+                    first.TextBox1.Text = extra;
+                    first.Button1.PerformClick();
+                }));
+                AppDriver.WaitUntil(() => App.Ui(() => F.channelTabs.ContainsKey(extra)), "the tab of " + extra);
+
+                // What a disconnect leaves: the saved channel, no tabs.
+                MySettings.Default.Channels = saved;
+                App.Ui(() => F.irc.RfcPart(extra, "h7"));
+                App.Ui(() => F.irc.RfcPart(saved, "h7"));
+                AppDriver.WaitUntil(() => App.Ui(() => !F.channelTabs.ContainsKey(extra) && !F.channelTabs.ContainsKey(saved)), "both tabs to close");
+
+                App.PressKey(AbrirCanal().TextBox1, Keys.F1);
+                AppDriver.WaitUntil(() => user.Lines.Count(l => l.StartsWith(":" + me + "!") && l.EndsWith("JOIN :" + saved)) == 2, "our second join of " + saved);
+                Assert.Equal(1, user.Lines.Count(l => l.StartsWith(":" + me + "!") && l.EndsWith("JOIN :" + extra)));
+            }
+        }
+
+        /// <summary>Menu › Abrir Canal; returns its dialog once open.</summary>
+        private frmchan AbrirCanal()
+        {
+            App.ClickLater(F.AbrirSALAToolStripMenuItem1);
+            return App.WaitForForm<frmchan>();
         }
 
         [Fact]
@@ -237,6 +236,79 @@ namespace MiniCalreRel.Tests
         }
 
         [Fact]
+        public void InputHistory_UpStepsBack_DownStepsToTheNewerLine_ThenClearsTheBox()
+        {
+            using (var user = new RawIrcUser(Unique("h7u")))
+            {
+                string channel = JoinWithUser(user);
+                var input = App.Ui(() => F.channelTextBoxes[channel]);
+                foreach (string line in new[] { "hola a todos", "segunda linea" })
+                {
+                    App.Ui(() => input.Text = line);
+                    App.PressKey(input, Keys.Return);
+                }
+                App.PressKey(input, Keys.Up);
+                App.PressKey(input, Keys.Up);
+                Assert.Equal("hola a todos", App.Ui(() => input.Text));
+                App.PressKey(input, Keys.Down);
+                Assert.Equal("segunda linea", App.Ui(() => input.Text));
+                App.PressKey(input, Keys.Down);
+                Assert.Equal("", App.Ui(() => input.Text));
+            }
+        }
+
+        [Fact]
+        public void Tab_CompletesANickShownWithItsOpPrefix()
+        {
+            using (var user = new RawIrcUser(Unique("h7op")))
+            {
+                // The user opened the channel, so the list shows it as @nick.
+                string channel = JoinWithUser(user);
+                var input = App.Ui(() => F.channelTextBoxes[channel]);
+                App.Ui(() => input.Text = "hola " + user.Nick.Substring(0, 7));
+                App.PressKey(input, Keys.Tab);
+                Assert.Equal("hola " + user.Nick, App.Ui(() => input.Text));
+            }
+        }
+
+        [Fact]
+        public void EnterOnTheNickListsTopRow_OpensThatNicksPrivate()
+        {
+            using (var user = new RawIrcUser(Unique("h7u")))
+            {
+                string channel = JoinWithUser(user);
+                var list = App.Ui(() => F.channelListBoxes[channel]);
+                Assert.Equal("@" + user.Nick, App.Ui(() => list.Items[0].ToString()));
+                App.Ui(() =>
+                {
+                    list.ClearSelected();
+                    list.SetSelected(0, true);
+                });
+                App.PressKey(list, Keys.Return);
+                AppDriver.WaitUntil(() => App.Ui(() => F.privateChatForms.ContainsKey(user.Nick)), "the private window of " + user.Nick);
+                App.Ui(() => F.privateChatForms[user.Nick].Close());
+            }
+        }
+
+        [Fact]
+        public void SalirYEntrar_LeavesAndJoinsTheChannelAgain_KeepingItsTabsPlace()
+        {
+            using (var user = new RawIrcUser(Unique("h7u")))
+            {
+                JoinWithUser(user);
+                string channel = JoinWithUser(user);
+                JoinWithUser(user);
+                App.Ui(() => F.TabControl1.SelectedTab = F.channelTabs[channel]);
+                int place = App.Ui(() => F.TabControl1.TabPages.IndexOf(F.channelTabs[channel]));
+
+                App.Ui(() => F.SalirYEntrarToolStripMenuItem.PerformClick());
+                user.WaitFor(l => l.StartsWith(":" + me + "!") && l.Contains(" PART " + channel));
+                user.WaitFor(l => l.StartsWith(":" + me + "!") && l.EndsWith("JOIN :" + channel));
+                AppDriver.WaitUntil(() => App.Ui(() => F.channelTabs.ContainsKey(channel) && F.TabControl1.TabPages.IndexOf(F.channelTabs[channel]) == place), "the tab back in its place");
+            }
+        }
+
+        [Fact]
         public void BloquearPrivados_DropsTheChannelUsersPrivates_WhileSet()
         {
             using (var user = new RawIrcUser(Unique("h7u")))
@@ -248,10 +320,15 @@ namespace MiniCalreRel.Tests
                 Assert.Equal("Desbloquear Privados", App.Ui(() => F.BloquearPrivadosToolStripMenuItem.Text));
 
                 // The server relays in order, so once the channel line shows the private was handled.
+                // With Mostrar Entradas unticked an action would open a tab of its own.
+                App.Ui(() => F.CheckBox1.Checked = false);
                 user.Send("PRIVMSG " + me + " :bloqueado");
+                user.Send("PRIVMSG " + me + " :\u0001ACTION bloqueado\u0001");
                 user.Send("PRIVMSG " + channel + " :marca");
                 WaitChannelText(channel, "marca");
+                App.Ui(() => F.CheckBox1.Checked = true);
                 Assert.False(App.Ui(() => F.privateChatForms.ContainsKey(user.Nick)));
+                Assert.DoesNotContain(user.Nick, App.Ui(() => F.TabControl1.TabPages.Cast<TabPage>().Select(t => t.Text).ToList()));
 
                 App.Ui(() => F.BloquearPrivadosToolStripMenuItem.PerformClick());
                 App.Call("ContextMenuStrip3_Opening", F.ContextMenuStrip3, new CancelEventArgs());
@@ -290,14 +367,14 @@ namespace MiniCalreRel.Tests
             using (var nickServ = new RawIrcUser("NiCK"))
             {
                 CallLater("ConsultarCanalToolStripMenuItem_Click", F.ConsultarCanalToolStripMenuItem, EventArgs.Empty);
-                AnswerInputBox("Consultar Canal", "h7canal");
+                App.AnswerInputBox("Consultar Canal", "h7canal");
                 chan.WaitFor(l => l.Contains("PRIVMSG CHaN :INFO #h7canal"));
                 chan.Send("PRIVMSG " + me + " :Información del canal #h7canal:");
                 chan.Send("PRIVMSG " + me + " :Fundador: h7alguien");
                 AppDriver.WaitUntil(() => App.StatusText.Contains("Fundador: h7alguien"), "CHaN's reply in Estado");
 
                 CallLater("InfoNickToolStripMenuItem_Click", F.InfoNickToolStripMenuItem, EventArgs.Empty);
-                AnswerInputBox("Consultar Nick", "h7alguien");
+                App.AnswerInputBox("Consultar Nick", "h7alguien");
                 nickServ.WaitFor(l => l.Contains("PRIVMSG NiCK :INFO h7alguien"));
                 nickServ.Send("PRIVMSG " + me + " :Información del nick h7alguien:");
                 nickServ.Send("PRIVMSG " + me + " :Registrado: hace dos días");
