@@ -516,7 +516,11 @@ namespace Mini_CalreRel
             // Obtener la lista guardada en settings
             string savedChannels = MySettingsProperty.Settings.Channels;
             if (string.IsNullOrEmpty(savedChannels))
+            {
+                // No join will come back to clear the flag, so it is cleared here.
+                isRejoin = false;
                 return; // No hay canales guardados
+            }
 
             // Convertir a lista quitando espacios
             string[] loadedChannels = savedChannels.Split(',');
@@ -544,6 +548,8 @@ namespace Mini_CalreRel
                 channelStatuses[channelName].HasLeft = false;
 
                 // Volver a unirnos
+                // OnJoin clears isRejoin when the join of the last saved channel comes back.
+                lastChannelName = channelName;
                 irc.IrcJoin(channelName);
                 await Task.Delay(1000);
             }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Meebey.SmartIrc4net;
 using Mini_CalreRel;
+using Mini_CalreRel.My;
 using Xunit;
 
 namespace MiniCalreRel.Tests
@@ -335,29 +336,48 @@ namespace MiniCalreRel.Tests
         }
 
         [Fact]
-        public void Join_IntoAKeyedChannel_AsksTheKeyAndRetriesThatChannel()
+        public void Join_IntoAKeyedChannel_AfterAnF3Rejoin_AsksTheKeyAndRetriesThatChannel()
         {
-            // A rejoin (F1, F3) earlier in the session leaves isRejoin set, which skips the key box;
-            // this is the fresh connection's state.
-            App.Ui(() => F.isRejoin = false);
-            JoinNewChannel();
+            // What a disconnect leaves: the open channels saved, no tabs; F3 joins them again.
+            string saved = JoinNewChannel();
+            App.Call("saveChannels");
+            App.Ui(() => F.irc.RfcPart(saved, "h5"));
+            AppDriver.WaitUntil(() => App.Ui(() => !F.channelTabs.ContainsKey(saved)), "the tab of " + saved + " to close");
+            App.PressKey(F, Keys.F3);
+            AppDriver.WaitUntil(() => MySettings.Default.Channels == "", "the rejoin to end", TimeSpan.FromSeconds(60));
             using (var user = new RawIrcUser(Unique("h5u")))
             {
-                string keyed = Unique("#h5k");
-                user.Join(keyed);
-                user.Send("MODE " + keyed + " +k abc");
-                user.WaitFor(l => RawIrcUser.Command(l) == "MODE" && l.Contains(" " + keyed + " +k"));
-
-                Send("/j " + keyed.Substring(1));
-                // ngircd words its 475 otherwise, so the refusal comes in the network's words; the
-                // client hands it on while the key box is open.
-                var refusal = new Thread(() => App.Feed(":irc.test.local 475 " + me + " " + keyed + " :Cannot join channel (incorrect channel key)"));
-                refusal.Start();
-                App.AnswerInputBox("Unirse al Canal con contraseña", "abc");
-                refusal.Join();
-                user.WaitFor(l => l.StartsWith(":" + me + "!") && l.EndsWith(" JOIN :" + keyed));
-                AppDriver.WaitUntil(() => App.Ui(() => F.channelTabs.ContainsKey(keyed)), "the tab of " + keyed);
+                JoinKeyedChannel(user);
+                // F3 with nothing saved joins nothing back.
+                App.PressKey(F, Keys.F3);
+                AppDriver.WaitUntil(() => !App.Ui(() => F.isRejoin), "the empty rejoin to end");
+                JoinKeyedChannel(user);
             }
+        }
+
+        /// <summary>"/j" into a channel the user keys: the key box asks for it and the program retries that channel with it.</summary>
+        private void JoinKeyedChannel(RawIrcUser user)
+        {
+            string keyed = Unique("#h5k");
+            user.Join(keyed);
+            user.Send("MODE " + keyed + " +k abc");
+            user.WaitFor(l => RawIrcUser.Command(l) == "MODE" && l.Contains(" " + keyed + " +k"));
+
+            var raw = new Recorder<string>();
+            IrcEventHandler record = (s, e) => raw.Add(e.Data.RawMessage);
+            F.irc.OnRawMessage += record;
+            Send("/j " + keyed.Substring(1));
+            // The JOIN goes out 400 ms after the MODE; ngircd's refusal of it is worded otherwise,
+            // so once it is back the refusal comes again in the network's words, and the client
+            // hands it on while the key box is open.
+            AppDriver.WaitUntil(() => raw.Items.Any(l => l.Contains(" 475 " + me + " " + keyed + " ")), "ngircd's 475");
+            F.irc.OnRawMessage -= record;
+            var refusal = new Thread(() => App.Feed(":irc.test.local 475 " + me + " " + keyed + " :Cannot join channel (incorrect channel key)"));
+            refusal.Start();
+            App.AnswerInputBox("Unirse al Canal con contraseña", "abc");
+            refusal.Join();
+            user.WaitFor(l => l.StartsWith(":" + me + "!") && l.EndsWith(" JOIN :" + keyed));
+            AppDriver.WaitUntil(() => App.Ui(() => F.channelTabs.ContainsKey(keyed)), "the tab of " + keyed);
         }
 
         // ------------------------------------------------------------------ per-network branches
