@@ -362,14 +362,7 @@ namespace Mini_CalreRel
             if (mainForm != null)
             {
                 // The prompt names the nick in use, connected or not.
-                if (mainForm.irc.IsConnected == false)
-                {
-                    Label1.Text = "Ingresa la contraseña para el nick " + mainForm.nick + ":\r\n(Opcional)";
-                }
-                else
-                {
-                    Label1.Text = "Ingresa la contraseña para el nick " + mainForm.nick + ":\r\n(Opcional)";
-                }
+                Label1.Text = "Ingresa la contraseña para el nick " + mainForm.nick + ":\r\n(Opcional)";
             }
             // Runs after the label text is set, because the width depends on that text.
             AdjustFormWidth();

@@ -376,15 +376,9 @@ namespace Mini_CalreRel
 
         private void OnQueryAction(object sender, ActionEventArgs e)
         {
-            bool bloqPriv = false;
             // Private actions are dropped when the sender is in a channel whose block flag is set,
             // as OnQueryMessage drops private messages.
-            foreach (var canal in bloquearPrivadosPorCanal.Keys)
-            {
-                if (bloquearPrivadosPorCanal[canal] && usuariosPorCanal.ContainsKey(canal) &&
-                    usuariosPorCanal[canal].Contains(e.Data.Nick))
-                    bloqPriv = true;
-            }
+            bool bloqPriv = PrivadoBloqueado(e.Data.Nick);
             if (bloqPriv == false)
             {
                 QueryAcc = true;

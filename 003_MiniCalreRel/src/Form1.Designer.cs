@@ -271,18 +271,27 @@ namespace Mini_CalreRel
         }
 
 
-        private void OnQueryMessage(object sender, IrcEventArgs e)
+        // Revisar si alguno de los canales bloquea privados y el usuario está en ese canal
+        private bool PrivadoBloqueado(string nickOrigen)
         {
-            string nickOrigen = e.Data.Nick;
-
-            // Revisar si alguno de los canales bloquea privados y el usuario está en ese canal
             foreach (var canal in bloquearPrivadosPorCanal.Keys)
             {
                 if (bloquearPrivadosPorCanal[canal] && usuariosPorCanal.ContainsKey(canal) &&
                     usuariosPorCanal[canal].Contains(nickOrigen))
                 {
-                    return;
+                    return true;
                 }
+            }
+            return false;
+        }
+
+        private void OnQueryMessage(object sender, IrcEventArgs e)
+        {
+            string nickOrigen = e.Data.Nick;
+
+            if (PrivadoBloqueado(nickOrigen))
+            {
+                return;
             }
             foreach (var entry in bloquearPrivadosPorCanal)
             {
