@@ -1005,6 +1005,12 @@ namespace Mini_CalreRel
                         {
                             // El siguiente carácter indica el cambio de color (código de color de mIRC)
                             // Leer los próximos dos dígitos (si hay), para el color de texto
+                            if (!char.IsDigit(nextChar))
+                            {
+                                index++;
+                                continue;
+                            }
+
                             string colorCode = nextChar.ToString();
                             if (index + 2 < input.Length && char.IsDigit(input[index + 2]))
                             {
@@ -1035,13 +1041,11 @@ namespace Mini_CalreRel
                                 // check used for the text color. An unmapped code therefore
                                 // becomes Color.FromArgb(-1), which is opaque white.
                                 currentBackColor = GlobalModule.ColorTranslator(int.Parse(backColorCode));
-                            }
 
-                            // Advances by two whether or not a background code followed. With ",5"
-                            // this skips the comma and the digit. Without a comma it also skips
-                            // the next two text characters, so a bare color code drops the first
-                            // two characters that come after it.
-                            index += 2;
+                                // Advances by two only when a background code followed. With ",5"
+                                // this skips the comma and the digit.
+                                index += 2;
+                            }
                         }
                     }
                     else
