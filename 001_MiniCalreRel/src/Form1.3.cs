@@ -515,25 +515,24 @@ namespace Mini_CalreRel
 					{
 						if (channelRich.Value.Text.Contains(oldNick))
 						{
-							// This replaces every occurrence of the old nick in the channel's
-							// plain text, including occurrences inside other words. Setting Text
-							// rebuilds the box without the earlier colours.
-							channelRich.Value.Text = channelRich.Value.Text.Replace(oldNick, newNick);
+							// This replaces whole-word occurrences of the old nick in the channel's
+							// text in place, so the earlier colours are kept.
+							ReplaceWholeWord(channelRich.Value, oldNick, newNick);
 						}
 
 						if (channelRich.Value.Text.Contains("<@" + newNick + ">"))
 						{
-							channelRich.Value.Text = channelRich.Value.Text.Replace("<@" + newNick + ">", "<@" + newNick + ">");
+							ReplaceWholeWord(channelRich.Value, "<@" + newNick + ">", "<@" + newNick + ">");
 						}
 
 						if (channelRich.Value.Text.Contains("<+" + newNick + ">"))
 						{
-							channelRich.Value.Text = channelRich.Value.Text.Replace("<+" + newNick + ">", "<+" + newNick + ">");
+							ReplaceWholeWord(channelRich.Value, "<+" + newNick + ">", "<+" + newNick + ">");
 						}
 
 						if (channelRich.Value.Text.Contains("<" + newNick + ">"))
 						{
-							channelRich.Value.Text = channelRich.Value.Text.Replace("<" + newNick + ">", "<" + newNick + ">");
+							ReplaceWholeWord(channelRich.Value, "<" + newNick + ">", "<" + newNick + ">");
 						}
 					}
 
@@ -567,6 +566,21 @@ namespace Mini_CalreRel
 					}
 				}
 			});
+		}
+
+		private static void ReplaceWholeWord(RichTextBox box, string oldText, string newText)
+		{
+			int start = 0;
+			while (start < box.TextLength)
+			{
+				int index = box.Find(oldText, start, RichTextBoxFinds.MatchCase | RichTextBoxFinds.WholeWord);
+				if (index < 0)
+				{
+					break;
+				}
+				box.SelectedText = newText;
+				start = index + newText.Length;
+			}
 		}
 
 		private void OnPart(object sender, IrcEventArgs e)
@@ -632,10 +646,8 @@ namespace Mini_CalreRel
 							richTextBox.SelectionStart = richTextBox.TextLength;
 							richTextBox.ScrollToCaret();
 							List<string> removedUserList = new List<string>();
-							// Every channel's list is scanned on each pass. The first pass
-							// therefore removes the user everywhere, and later passes find
-							// nothing.
-							foreach (KeyValuePair<string, ListBox> channelList in channelListBoxes)
+							// Only the current channel's list is scanned on each pass.
+							foreach (KeyValuePair<string, ListBox> channelList in channelListBoxes.Where((KeyValuePair<string, ListBox> pair) => pair.Key == channel))
 							{
 								int i = 0;
 								while (true)
@@ -656,6 +668,12 @@ namespace Mini_CalreRel
 
 									i++;
 								}
+							}
+
+							// Channels the user was not in get no notice.
+							if (removedUserList.Count == 0 && nick != this.nick)
+							{
+								continue;
 							}
 
 							bool isAutoScrollEnabled = richTextBox.GetPositionFromCharIndex(richTextBox.TextLength).Y <= richTextBox.ClientSize.Height + richTextBox.AutoScrollOffset.Y;
@@ -687,9 +705,9 @@ namespace Mini_CalreRel
 								{
 									channelListBox.Invoke((Action)delegate
 									{
-										// Names collected as removed are passed to the add
-										// routine. That routine adds back any that are missing.
-										UpdateListBoxUsers(channel, new string[1] { user2 });
+										// Names collected as removed are passed to the remove
+										// routine, so none are added back.
+										RemoveUserFromListBox(channel, user2);
 									});
 								}
 
@@ -700,7 +718,7 @@ namespace Mini_CalreRel
 								channelListBox.SuspendLayout();
 								foreach (string user in removedUserList)
 								{
-									UpdateListBoxUsers(channel, new string[1] { user });
+									RemoveUserFromListBox(channel, user);
 								}
 
 								channelListBox.ResumeLayout();
