@@ -146,8 +146,8 @@ namespace Mini_CalreRel
                 // Prefixes are stripped so "@ana", "+ana" and "ana" all match the same list entry.
                 string oldNickClean = oldNickname.TrimStart('+', '@');
 
-                // Substring test: with our nick "ana", a change from "ana2" also counts as ours.
-                if (oldNickname.Contains(nick))
+                // Case-insensitive whole-nick match, so only our own nick change counts as ours.
+                if (Operators.CompareString(oldNickname, nick, true) == 0)
                 {
                     AppendText(StatusTextBox, "\r\n" + myTime + " - Has cambiado tu nick a ", Color.Black, false);
                     AppendText(StatusTextBox, newNickname + "\r\n", Color.Black, true);
@@ -373,9 +373,8 @@ namespace Mini_CalreRel
                 if (selectedTab != null)
                 {
                     var message = e.Data.Message;
-                    // Keeps the text after the first space; with no space IndexOf returns -1 and
-                    // the whole message is kept.
-                    string msg = message.Substring(message.IndexOf(" ") + 1);
+                    // The message text is shown whole.
+                    string msg = message;
 
                     string localTime = DateTime.Now.ToString("HH:mm");
 
