@@ -39,9 +39,9 @@ namespace Mini_CalreRel
                     user = user.Substring(1);
                 RemoveUserFromListBox(e.Channel, user);
 
-                // Substring test on our nick, so "ana" also matches a kicked "ana_"; the tab is
+                // Whole, case-insensitive test on our nick; when it matches, the tab is
                 // then closed and the view returns to the status tab.
-                if (user.Contains(nick))
+                if (string.Equals(user, nick, StringComparison.OrdinalIgnoreCase))
                 {
                     AppendText(StatusTextBox, $"{"\r\n"}{localTime} - Has sido expulsado del canal ", Color.Black, false);
                     AppendText(StatusTextBox, e.Channel, Color.Black, true);
