@@ -726,11 +726,11 @@ namespace Mini_CalreRel
                 if (e == null)
                     return;
                 string canal = e.Data.Channel;
-                // The raw MODE line is read by position: index 2 is taken as the setter, 3 as the
-                // mode string and 4 as the target nick. A line with fewer than five tokens throws
-                // inside the Invoke.
+                // The raw MODE line is read by position: index 3 is taken as the mode string and
+                // 4 as the target nick; the setter is the message source. A line with fewer than
+                // five tokens throws inside the Invoke.
                 var mode = e.Data.RawMessageArray[3];
-                var who = e.Data.RawMessageArray[2];
+                var who = e.Data.Nick;
                 var user = e.Data.RawMessageArray[4];
 
                 // Inicializar los diccionarios del canal
@@ -740,7 +740,7 @@ namespace Mini_CalreRel
                 if (privateChatForms.TryGetValue(user, out privado privForm) && !privForm.IsDisposed)
                 {
                     // Si el nick existe en un formulario de chat privado, mostrar el mensaje en ese formulario
-                    if (mode == "+o")
+                    if (mode == "+o" && user.Equals(this.nick, StringComparison.OrdinalIgnoreCase))
                     {
                         // Gaining +o sets OP and clears both deOP and deVoice for the channel, so
                         // a later mode change starts from a known state.
@@ -767,7 +767,7 @@ namespace Mini_CalreRel
                 else
                 {
                     // Si el nick no está abierto en un formulario privado, manejarlo en el canal correspondiente
-                    if (mode == "+o")
+                    if (mode == "+o" && user.Equals(this.nick, StringComparison.OrdinalIgnoreCase))
                     {
                         OP[canal] = true;
                         deOP[canal] = false;
@@ -824,7 +824,7 @@ namespace Mini_CalreRel
                     return;
                 string canal = e.Data.Channel;
                 var mode = e.Data.RawMessageArray[3];
-                var who = e.Data.RawMessageArray[2];
+                var who = e.Data.Nick;
                 var user = e.Data.RawMessageArray[4];
 
                 // Inicializar los diccionarios del canal
@@ -918,7 +918,7 @@ namespace Mini_CalreRel
                     return;
                 string canal = e.Data.Channel;
                 var mode = e.Data.RawMessageArray[3];
-                var who = e.Data.RawMessageArray[2];
+                var who = e.Data.Nick;
                 var user = e.Data.RawMessageArray[4];
 
                 // Inicializar los diccionarios del canal
@@ -1014,7 +1014,7 @@ namespace Mini_CalreRel
                     return;
                 string canal = e.Data.Channel;
                 var mode = e.Data.RawMessageArray[3];
-                var who = e.Data.RawMessageArray[2];
+                var who = e.Data.Nick;
                 var user = e.Data.RawMessageArray[4];
 
                 // Inicializar los diccionarios del canal
