@@ -596,6 +596,7 @@ namespace Mini_CalreRel
 								string text2 = Interaction.InputBox("Tienes la contraseña del canal " + text + "?", "Unirse al Canal con Contraseña", "", -1, -1);
 								if (string.IsNullOrWhiteSpace(text2))
 								{
+									Owner.imin = false;
 									return;
 								}
 								Owner.irc.RfcJoin(text, text2);
