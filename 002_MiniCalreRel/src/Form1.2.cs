@@ -172,6 +172,7 @@ using System.Windows.Forms;
 							italic = false;
 							underline = false;
 							i = checked(i + 1);
+							continue;
 						}
 						else if (c == '\x03')
 						{
@@ -194,9 +195,15 @@ using System.Windows.Forms;
 							}
 							// With no comma, the continue skips the increment at the loop's end,
 							// so the next pass starts at the first character after the digits.
-							// Only a code followed by a comma reaches the colour parsing below.
+							// A code without a comma applies its foreground here; only a code
+							// followed by a comma reaches the colour parsing below.
 							if (i >= input.Length || input[i] != ',')
 							{
+								if (objstring != "" && int.TryParse(objstring, out int foreground))
+								{
+									defaultColor = IrcColor.GetColor(foreground);
+									themirccolor = defaultColor.Name;
+								}
 								continue;
 							}
 							i = checked(i + 1);
@@ -233,14 +240,15 @@ using System.Windows.Forms;
 								Exception ex = parseEx;
 								ProjectData.ClearProjectError();
 							}
+							continue;
 						}
-						else if (input.Contains("http") | input.Contains("ftp://"))
+						else if (string.CompareOrdinal(input, i, "http", 0, 4) == 0 | string.CompareOrdinal(input, i, "ftp://", 0, 6) == 0)
 						{
 							string text = "";
 							FontStyle fontStyle = ((!isBold) ? FontStyle.Regular : FontStyle.Bold);
 							while (i < length && input[i] != ' ')
 							{
-								text = Conversions.ToString(Operators.ConcatenateObject(input[i], text));
+								text = Conversions.ToString(Operators.ConcatenateObject(text, input[i]));
 								i = checked(i + 1);
 							}
 							Font selectionFont = richTextBox.SelectionFont;
@@ -1008,11 +1016,14 @@ using System.Windows.Forms;
 		{
             Invoke(new Action(delegate
             {
-                // Acts only when a list box is keyed by the quitting nick itself, and passes that
-                // nick as the channel too.
-                if (channelListBoxes.ContainsKey(e.Who))
+                // Acts on every channel whose nick list holds the quitting nick.
+                foreach (string channel in channelListBoxes.Keys.ToList())
                 {
-                    HandleUserPartJoin(e.Who, e.Who, "se ha ido de IRC", "<<-");
+                    ListBox listBox = channelListBoxes[channel];
+                    if (listBox.Items.Contains(e.Who) || listBox.Items.Contains("@" + e.Who) || listBox.Items.Contains("+" + e.Who))
+                    {
+                        HandleUserPartJoin(e.Who, channel, "se ha ido de IRC", "<<-");
+                    }
                 }
             }));
         }
