@@ -19,7 +19,7 @@ namespace Mini_CalreRel
         private void CreateNewPrivateChatForm(string cleanNick)
         {
 
-            privado newPrivateChatForm = new privado(cleanNick, irc, this, channelRichTextBoxes.Values.First().ZoomFactor);
+            privado newPrivateChatForm = new privado(cleanNick, irc, this, channelRichTextBoxes.Count > 0 ? channelRichTextBoxes.Values.First().ZoomFactor : StatusTextBox.ZoomFactor);
             newPrivateChatForm.Show();
 
             newPrivateChatForm.BringToFront();
