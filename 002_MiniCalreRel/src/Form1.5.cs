@@ -29,10 +29,8 @@ namespace Mini_CalreRel
                     if (selectedTab != null)
                     {
                         string message = e.Data.Message;
-                        // Drops everything up to and including the first space. "hola que tal"
-                        // becomes "que tal"; with no space IndexOf gives -1, the start index is 0,
-                        // and the whole message is kept.
-                        string text = message.Substring(message.IndexOf(" ") + 1);
+                        // The whole message is kept as the displayed text.
+                        string text = message;
                         string time = DateTime.Now.ToString("HH:mm");
                         // Layout is suspended while the three parts of one line are appended: grey
                         // time, navy nick, and colour-decoded text.
@@ -83,9 +81,8 @@ namespace Mini_CalreRel
                             kicked = kicked.Substring(1);
                         }
                         RemoveUserFromListBox(e.Channel, kicked);
-                        // Contains is a case-sensitive substring test. Any kicked name that holds
-                        // nick as a substring counts as you.
-                        if (kicked.Contains(nick))
+                        // Only a kicked name equal to nick, ignoring case, counts as you.
+                        if (string.Compare(kicked, nick, true) == 0)
                         {
                             AppendText(StatusTextBox, string.Format("{0}{1} - Has sido expulsado del canal ", "\r\n", time), Color.Black, false);
                             AppendText(StatusTextBox, e.Channel, Color.Black, true);
@@ -490,10 +487,9 @@ namespace Mini_CalreRel
                             }
                             else
                             {
-                                // First() throws when no channel box exists, and the catch then
-                                // leaves no window open. The zoom is copied from whichever box the
-                                // dictionary enumerates first.
-                                privado chatForm = new privado(queryNick, irc, this, channelRichTextBoxes.Values.First().ZoomFactor);
+                                // The zoom is copied from whichever box the dictionary enumerates
+                                // first, or from the status box when no channel box exists.
+                                privado chatForm = new privado(queryNick, irc, this, channelRichTextBoxes.Count > 0 ? channelRichTextBoxes.Values.First().ZoomFactor : StatusTextBox.ZoomFactor);
                                 // Removing the entry on close makes the next message from this
                                 // nick open a fresh window. This handler takes the same lock as
                                 // the code around it. Both run on the UI thread, where Monitor is
