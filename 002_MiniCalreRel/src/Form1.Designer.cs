@@ -219,7 +219,7 @@ namespace Mini_CalreRel
 				}
 				else
 				{
-					AppendText(StatusTextBox, Ident + "@" + Strings.Split(Host, "@")[1], Color.Black, false);
+					AppendText(StatusTextBox, Ident + "@" + Host.Substring(Host.IndexOf('@') + 1), Color.Black, false);
 				}
 				AppendText(StatusTextBox, "]\r\n", Color.Black, false);
 				AppendText(StatusTextBox, " [", Color.Black, false);
@@ -556,16 +556,20 @@ namespace Mini_CalreRel
 
 		private void OnInvite(object sender, InviteEventArgs e)
 		{
-			string channel = e.Data.Channel;
-			System.DateTime currentTime = System.DateTime.Now;
-			string hours = currentTime.ToString("HH:mm");
-			AppendText(StatusTextBox, $"{Constants.vbCrLf}{hours} - El usuario ", Color.Black, false);
-			AppendText(StatusTextBox, e.Who, Color.Black, true);
-			AppendText(StatusTextBox, " te ha invitado al canal ", Color.Black, false);
-			AppendText(StatusTextBox, channel, Color.Black, true);
-			AppendText(StatusTextBox, " (Doble click para entrar)\r\n", Color.Black, false);
-			// Selecciona la tab status por si se esta curreando otro tab mostrando el mensaje
-			TabControl1.SelectedIndex = 0;
+			// 'Invoke this because OnInvite is running in a different thread
+			this.Invoke(new d(delegate()
+			{
+				string channel = e.Data.Channel;
+				System.DateTime currentTime = System.DateTime.Now;
+				string hours = currentTime.ToString("HH:mm");
+				AppendText(StatusTextBox, $"{Constants.vbCrLf}{hours} - El usuario ", Color.Black, false);
+				AppendText(StatusTextBox, e.Who, Color.Black, true);
+				AppendText(StatusTextBox, " te ha invitado al canal ", Color.Black, false);
+				AppendText(StatusTextBox, channel, Color.Black, true);
+				AppendText(StatusTextBox, " (Doble click para entrar)\r\n", Color.Black, false);
+				// Selecciona la tab status por si se esta curreando otro tab mostrando el mensaje
+				TabControl1.SelectedIndex = 0;
+			}));
 		}
 
 		private void OnKick(object sender, KickEventArgs e)
@@ -614,7 +618,7 @@ namespace Mini_CalreRel
 				string techannel = e.Data.Channel;
 				string kickedby = e.Data.From;
 				string banmask = e.Ban;
-				string nickbanned = e.Data.Irc.Nickname;
+				string nickbanned = Strings.Split(banmask, "!")[0];
 				if (string.Compare(nickbanned, nick, true) == 0)
 				{
 					areBan = true;
@@ -666,8 +670,8 @@ namespace Mini_CalreRel
 			{
 				string techannel = e.Data.Channel;
 				string kickedby = e.Data.From;
-				string banmask = e.Data.RawMessage;
-				string nickunbanned = e.Data.Irc.Nickname + " " + banmask;
+				string banmask = e.Data.RawMessageArray[4];
+				string nickunbanned = Strings.Split(banmask, "!")[0];
 
 				if (string.Compare(nickunbanned, nick, true) == 0)
 				{
