@@ -24,6 +24,7 @@ namespace Mini_CalreRel
         {
             Load += frmchan_Load;
             Shown += frmchan_Shown;
+            FormClosed += frmchan_FormClosed;
 
             // Esto es nuevo (para forzar el cierre)
             this.KeyDown += frmchan_KeyDown;
@@ -264,6 +265,11 @@ namespace Mini_CalreRel
                 mainForm.privFocus = false;
                 Button1.PerformClick();
             }
+        }
+
+        private void frmchan_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            mainForm.privFocus = false;
         }
 
         private void frmchan_Shown(object sender, EventArgs e)
