@@ -772,16 +772,21 @@ namespace Mini_CalreRel
 
             string activeChannel = GetActiveChannel();
             BeginUpdate(channelRichTextBoxes[activeChannel]);
-            if (!string.IsNullOrWhiteSpace(e.LinkText))
+            try
             {
-                Uri linkUri = GetOpenableLink(e.LinkText);
-                if (linkUri != null)
+                if (!string.IsNullOrWhiteSpace(e.LinkText))
                 {
-                    Process.Start(linkUri.AbsoluteUri);
+                    Uri linkUri = GetOpenableLink(e.LinkText);
+                    if (linkUri != null)
+                    {
+                        Process.Start(linkUri.AbsoluteUri);
+                    }
                 }
             }
-
-            EndUpdate(channelRichTextBoxes[activeChannel]);
+            finally
+            {
+                EndUpdate(channelRichTextBoxes[activeChannel]);
+            }
             Refresh();
             channelRichTextBoxes[activeChannel].Refresh();
             channelTextBoxes[activeChannel].Focus();
