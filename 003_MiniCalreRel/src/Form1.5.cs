@@ -1191,8 +1191,9 @@ namespace Mini_CalreRel
             // 1) Obtener canal activo y nick seleccionado
             string canal = GetActiveChannel();
             ListBox usersBox = channelListBoxes[canal];
-            // Requires a selected user, since SelectedItem is read without a null check. Leading
-            // +, % and @ are removed before the OP and the message.
+            // Returns when no user is selected. Leading +, % and @ are removed before the OP and
+            // the message.
+            if (usersBox.SelectedItem == null) return;
             var selectedUser = usersBox.SelectedItem.ToString();
             selectedUser = selectedUser.TrimStart('+', '%', '@');
 
@@ -1210,13 +1211,13 @@ namespace Mini_CalreRel
             }
 
             // Ocultar la ventana activa
-            if (frmchan.ActiveForm != null)
+            if (frmchan.ActiveForm is frmchan)
                 frmchan.ActiveForm.Visible = false;
 
             // frmchan.ActiveForm is the static Form.ActiveForm reached through the frmchan type,
-            // so the line above hides whichever form of the application is active, not only a
-            // frmchan. The 500 ms pause runs after both windows are hidden and before the private
-            // window is created or focused.
+            // so the line above hides the active form only when it is a frmchan. The 500 ms pause
+            // runs after both windows are hidden and before the private window is created or
+            // focused.
             await Task.Delay(500);
 
             // Creamos o enfocamos la ventana privado con ese usuario
