@@ -157,7 +157,7 @@ namespace Mini_CalreRel
 
             if (channelImAccs[channel.ToLower()] && selectedCount < 4)
             {
-                foreach (var user in channelListBox.SelectedItems)
+                foreach (var user in selectedUsers)
                 {
                     irc.SendMessage(SendType.Message, "CHaN", "DEVOICE " + channel + " " + Conversions.ToString(user));
                     await Task.Delay(50);

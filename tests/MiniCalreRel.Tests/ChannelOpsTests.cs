@@ -146,6 +146,22 @@ namespace MiniCalreRel.Tests
                 user.WaitFor(l => IsMode(l, channel, "+v " + user.Nick));
                 WaitItem(channel, "+" + user.Nick);
 
+                // With CHaN access the request names the nick without its + prefix
+                using (var chan = Service("CHaN"))
+                {
+                    try
+                    {
+                        App.Ui(() => F.channelImAccs[channel.ToLower()] = true);
+                        Select(channel, user.Nick);
+                        App.ClickLater(F.QuitarVOZvToolStripMenuItem);
+                        Assert.EndsWith(":DEVOICE " + channel + " " + user.Nick, chan.WaitFor(l => RawIrcUser.Command(l) == "PRIVMSG"));
+                    }
+                    finally
+                    {
+                        App.Ui(() => F.channelImAccs[channel.ToLower()] = false);
+                    }
+                }
+
                 Select(channel, user.Nick);
                 App.ClickLater(F.QuitarVOZvToolStripMenuItem);
                 user.WaitFor(l => IsMode(l, channel, "-v " + user.Nick));
