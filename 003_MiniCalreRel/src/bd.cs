@@ -613,11 +613,11 @@ namespace Mini_CalreRel
                         }
                         return;
                     }
-                    // Any message containing "end" in any letter case passes this test whether or
-                    // not rawResponse is set, as does any "Topic puesto por" text. It stops the
+                    // A message containing "end" in any letter case passes this test while
+                    // rawResponse is set, as does any "Topic puesto por" text. It stops the
                     // raw-response timer, resets the list captures, ends channel-info mode and
                     // marks the session connected.
-                    if ((form.rawResponse && data.Message.IndexOf("end", StringComparison.OrdinalIgnoreCase) >= 0) || (data.Message.IndexOf("end", StringComparison.OrdinalIgnoreCase) >= 0 || data.Message.Contains("Topic puesto por")))
+                    if ((form.rawResponse && data.Message.IndexOf("end", StringComparison.OrdinalIgnoreCase) >= 0) || data.Message.Contains("Topic puesto por"))
                     {
                         form.rawResponseTimer.Stop();
                         form.ResetCapturas();
