@@ -142,6 +142,9 @@ namespace Mini_CalreRel {
             }
             else {
                 int startIndex;
+                if (e.KeyCode < System.Windows.Forms.Keys.A || e.KeyCode > System.Windows.Forms.Keys.Z) {
+                    return;
+                }
                 this.pressedKey = char.ToLower(e.KeyCode.ToString()[0]);
                 // The search resumes after the last match and wraps around. With 10 items and a
                 // last match at 3, it checks 4–9, then 0–3. After the last item, it starts again
