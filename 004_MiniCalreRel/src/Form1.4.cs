@@ -354,12 +354,16 @@ namespace Mini_CalreRel
                         if (indexUnBan > 0)
                         {
                             // The value is the word after the keyword, e.g. "UNBAN 300" gives 300.
-                            // int.Parse throws when that word is missing or not a number.
+                            // A missing or non-numeric word is skipped.
                             string valorUnBan = linep.Substring(indexUnBan).Trim().Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(1);
-                            de.LVLUnBan = int.Parse(valorUnBan);
-                            // Stored per channel, and the latest value wins, e.g.
-                            // nivelUnBanPorCanal["#sala"] = 300.
-                            de.nivelUnBanPorCanal[canalInfoChan] = de.LVLUnBan;
+                            int lvlUnBan;
+                            if (int.TryParse(valorUnBan, out lvlUnBan))
+                            {
+                                de.LVLUnBan = lvlUnBan;
+                                // Stored per channel, and the latest value wins, e.g.
+                                // nivelUnBanPorCanal["#sala"] = 300.
+                                de.nivelUnBanPorCanal[canalInfoChan] = de.LVLUnBan;
+                            }
                         }
 
                         int indexAutoOP = linep.IndexOf("OPDEOP");
@@ -701,10 +705,10 @@ namespace Mini_CalreRel
                     string canalaactivo = de.GetActiveChannel();
                     RichTextBox chanRsicho = de.channelRichTextBoxes[canalaactivo];
                     string[] emisyovero23 = dd.Data.Message.Split(' ');
-                    // Word 10 is shown as the channel, and word 7 as the user below.
-                    string canalBan = emisyovero23[10];
+                    // Word 7 is the channel, and our own nick is shown as the user below.
+                    string canalBan = emisyovero23[7];
                     de.AppendText(chanRsicho, hourMinuteStringsssaSSS + "             *** No ha sido posible desbanear al usuario ", System.Drawing.Color.Black, false);
-                    de.AppendText(chanRsicho, emisyovero23[7], System.Drawing.Color.Black, true);
+                    de.AppendText(chanRsicho, de.nick, System.Drawing.Color.Black, true);
                     de.AppendText(chanRsicho, "Intentalo desde la Lista de Baneos del canal.\r\n", System.Drawing.Color.Black, false);
                 }
 
@@ -1095,11 +1099,14 @@ namespace Mini_CalreRel
                     var hourMinuteStringsssaSSS = nowMssgaSSSSO.ToString("HH:mm");
                     string[] abma = dd.Data.RawMessage.Split(' ');
                     string targetUser = abma[3];
-                    // Precondition: privateChatForms has an entry for raw field 3. The same entry
-                    // is used three times.
-                    de.AppendText(de.privateChatForms[targetUser].RichTextBox1, hourMinuteStringsssaSSS + "             *** No se pudo entregar el mensaje: el usuario ", System.Drawing.Color.Black, false);
-                    de.AppendText(de.privateChatForms[targetUser].RichTextBox1, targetUser, System.Drawing.Color.Black, true);
-                    de.AppendText(de.privateChatForms[targetUser].RichTextBox1, " no se encuentra conectado." + "\r\n", System.Drawing.Color.Black, false);
+                    // Shown only when privateChatForms has an entry for raw field 3. The same
+                    // entry is used three times.
+                    if (de.privateChatForms.ContainsKey(targetUser))
+                    {
+                        de.AppendText(de.privateChatForms[targetUser].RichTextBox1, hourMinuteStringsssaSSS + "             *** No se pudo entregar el mensaje: el usuario ", System.Drawing.Color.Black, false);
+                        de.AppendText(de.privateChatForms[targetUser].RichTextBox1, targetUser, System.Drawing.Color.Black, true);
+                        de.AppendText(de.privateChatForms[targetUser].RichTextBox1, " no se encuentra conectado." + "\r\n", System.Drawing.Color.Black, false);
+                    }
                 }
 
                 if (dd.Data.Message.Contains("Necesitas un nick registrado para entrar en el canal") && dd.Data.RawMessage.Contains("477 " + de.nick))
