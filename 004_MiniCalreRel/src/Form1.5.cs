@@ -86,9 +86,14 @@ namespace Mini_CalreRel
 
 			internal bool StartsWithPrefix(string item)
 			{
-				// Compares the raw entry, so a prefixed entry such as "@bob" does not start with
+				// Strips leading status prefixes, so a prefixed entry such as "@bob" starts with
 				// "bo".
-				return item.StartsWith(this.prefix, StringComparison.OrdinalIgnoreCase);
+				return item.TrimStart(new char[]
+				{
+					'@',
+					'+',
+					'%'
+				}).StartsWith(this.prefix, StringComparison.OrdinalIgnoreCase);
 			}
 
 			/// <summary>
