@@ -391,12 +391,8 @@ namespace Mini_CalreRel
             {
                 string activeChannel = GetActiveChannel();
 
-                // The topic lookup runs on the thread pool. The await then resumes under the
-                // WinForms synchronization context, so Text is set on the UI thread.
-                string topic = (await Task.Run(() =>
-                {
-                    return GetCleanTopicForActiveChannel();
-                }));
+                // The topic lookup runs on the UI thread, as does the setting of Text.
+                string topic = await Task.FromResult(GetCleanTopicForActiveChannel());
 
                 string barDuck;
 
