@@ -1320,13 +1320,10 @@ namespace Mini_CalreRel
                         string time = DateTime.Now.ToString("HH:mm");
                         string activeChannel = form.GetActiveChannel();
                         RichTextBox rtb = form.channelRichTextBoxes[activeChannel];
-                        string[] words = data.Message.Split(new char[1] { ' ' });
-                        // Requires at least 11 words. A shorter message throws here and nothing is
-                        // printed.
-                        _ = words[10];
-                        form.AppendText(rtb, time + "             *** No ha sido posible desbanear al usuario ", Color.Black, false, form.currentFont, false, null, false);
-                        form.AppendText(rtb, words[7], Color.Black, true, form.currentFont, false, null, false);
-                        form.AppendText(rtb, "Intentalo desde la Lista de Baneos del canal.\r\n", Color.Black, false, form.currentFont, false, null, false);
+                        // The reply names no user: "te" is our own nick.
+                        form.AppendText(rtb, "\r\n" + time + "             *** No ha sido posible desbanear al usuario ", Color.Black, false, form.currentFont, false, null, false);
+                        form.AppendText(rtb, form.nick, Color.Black, true, form.currentFont, false, null, false);
+                        form.AppendText(rtb, " Intentalo desde la Lista de Baneos del canal.\r\n", Color.Black, false, form.currentFont, false, null, false);
                     }
                     if (data.RawMessage.Contains(" 443 " + form.nick) && data.Message.Contains("is already on channel"))
                     {
