@@ -7,7 +7,7 @@ namespace Mini_CalreRel
     {
         /// <summary>
         /// Every raw line from the server, on the UI thread (OnRawMessage invokes it). The work is
-        /// done by the state machine bd.be (bd.cs), which this starts for the line.
+        /// done by the state machine bd.be (Form1.RawReplies.cs), which this starts for the line.
         /// </summary>
         private void OnRawMessageInvoke(object sender, IrcEventArgs e)
         {
@@ -41,7 +41,7 @@ namespace Mini_CalreRel
         }
 
         /// <summary>
-        /// The USERHOST reply for the nick a /query asked about (bd.cs): opens its private window.
+        /// The USERHOST reply for the nick a /query asked about (Form1.RawReplies.cs): opens its private window.
         /// </summary>
         internal sealed class bf
         {
