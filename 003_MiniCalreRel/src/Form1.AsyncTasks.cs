@@ -113,7 +113,7 @@ namespace Mini_CalreRel
                 {
                     TabControl1.SelectedTab = keyValuePair.Value;
                 }
-                Thread thread = new Thread(cz);
+                Thread thread = new Thread(ClearGetingModesAfterChannelClick);
                 thread.IsBackground = true;
                 thread.Start();
             }
@@ -201,7 +201,7 @@ namespace Mini_CalreRel
         {
             string channel = GetActiveChannel();
             ListBox lb = channelListBoxes[channel];
-            List<string> list = Enumerable.ToList(Enumerable.Select<string, string>(Enumerable.Cast<string>(lb.SelectedItems), da));
+            List<string> list = Enumerable.ToList(Enumerable.Select<string, string>(Enumerable.Cast<string>(lb.SelectedItems), NickWithoutPrefix));
             usershosts.Clear();
             HashSet<string> bannedHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             int num3 = checked(list.Count - 1);

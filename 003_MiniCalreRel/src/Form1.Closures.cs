@@ -12,15 +12,15 @@ namespace Mini_CalreRel
 {
     public partial class Form1 : Form
     {
-        internal sealed partial class ar
+        internal sealed partial class ListRowClosure
         {
-            internal void ox()
+            internal void BuildRow()
             {
                 if (Enumerable.FirstOrDefault<listchan>(Enumerable.OfType<listchan>(Application.OpenForms)) == null)
                 {
                     (new listchan()).Show();
                 }
-                var topic = ow.os.ListInfo.Topic;
+                var topic = Entry.Args.ListInfo.Topic;
                 var cleanTopic = "";
                 if (topic.Contains("]"))
                 {
@@ -34,78 +34,78 @@ namespace Mini_CalreRel
                 {
                     cleanTopic = topic.Trim();
                 }
-                if (!string.Equals(ow.os.ListInfo.Channel, "*", StringComparison.OrdinalIgnoreCase))
+                if (!string.Equals(Entry.Args.ListInfo.Channel, "*", StringComparison.OrdinalIgnoreCase))
                 {
-                    var channel = string.Equals(ow.os.ListInfo.Channel, "#espaÃ±a", StringComparison.OrdinalIgnoreCase) ? "#españa" : ow.os.ListInfo.Channel;
+                    var channel = string.Equals(Entry.Args.ListInfo.Channel, "#espaÃ±a", StringComparison.OrdinalIgnoreCase) ? "#españa" : Entry.Args.ListInfo.Channel;
                     var item = new ListViewItem(channel);
-                    item.SubItems.Add(ow.os.ListInfo.UserCount.ToString());
-                    item.SubItems.Add(ow.ot.EliminarCaracteres(cleanTopic));
-                    ov.Add(item);
+                    item.SubItems.Add(Entry.Args.ListInfo.UserCount.ToString());
+                    item.SubItems.Add(Entry.MainForm.EliminarCaracteres(cleanTopic));
+                    Rows.Add(item);
                 }
             }
 
-            internal void oy()
+            internal void AddRowsToWindow()
             {
-                if (ov.Any())
+                if (Rows.Any())
                 {
                     var listForm = Enumerable.FirstOrDefault<listchan>(Enumerable.OfType<listchan>(Application.OpenForms));
 
                     if (listForm != null)
                     {
                         listForm.ListView1.BeginUpdate();
-                        listForm.ListView1.Items.AddRange(ov.ToArray());
+                        listForm.ListView1.Items.AddRange(Rows.ToArray());
                         listForm.ListView1.EndUpdate();
                     }
                 }
             }
         }
 
-        internal sealed class at
+        internal sealed class QueryActionClosure
         {
-            public Meebey.SmartIrc4net.ActionEventArgs oz;
+            public Meebey.SmartIrc4net.ActionEventArgs Args;
 
-            public Form1 pa;
+            public Form1 MainForm;
 
-            internal void pb()
+            internal void Run()
             {
                 var context = new PrivateActionClosure();
                 context.Parent = this;
-                context.Nick = oz.Data.Nick;
+                context.Nick = Args.Data.Nick;
                 var time = System.DateTime.Now.ToString("HH:mm");
-                var message = oz.Data.Message;
+                var message = Args.Data.Message;
                 context.CleanNick = Enumerable.Any<char>("@+%", context.HasPrefix) ? context.Nick.Substring(1) : context.Nick;
-                bool busyElsewhere = Enumerable.Any<privado>(pa.privateChatForms.Values, (Func<privado, bool>)(frm => !string.IsNullOrWhiteSpace(frm.txtSendMessage.Text))) || Mini_CalreRel.My.MyProject.Forms.m_frmpass != null && !Mini_CalreRel.My.MyProject.Forms.frmpass.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmpass.Visible || (Mini_CalreRel.My.MyProject.Forms.m_frmchan != null && !Mini_CalreRel.My.MyProject.Forms.frmchan.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmchan.Visible);
-                bool channelTyping = pa.TabControl1.SelectedTab != null && pa.channelTextBoxes.ContainsKey(pa.TabControl1.SelectedTab.Text) && !string.IsNullOrWhiteSpace(pa.channelTextBoxes[pa.TabControl1.SelectedTab.Text].Text);
-                lock (pa.privateChatForms)
+                bool busyElsewhere = Enumerable.Any<privado>(MainForm.privateChatForms.Values, (Func<privado, bool>)(frm => !string.IsNullOrWhiteSpace(frm.txtSendMessage.Text))) || Mini_CalreRel.My.MyProject.Forms.m_frmpass != null && !Mini_CalreRel.My.MyProject.Forms.frmpass.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmpass.Visible || (Mini_CalreRel.My.MyProject.Forms.m_frmchan != null && !Mini_CalreRel.My.MyProject.Forms.frmchan.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmchan.Visible);
+                bool channelTyping = MainForm.TabControl1.SelectedTab != null && MainForm.channelTextBoxes.ContainsKey(MainForm.TabControl1.SelectedTab.Text) && !string.IsNullOrWhiteSpace(MainForm.channelTextBoxes[MainForm.TabControl1.SelectedTab.Text].Text);
+                lock (MainForm.privateChatForms)
                 {
-                    if (pa.IgnoreLists.ContainsKey(Conversions.ToString(pa.network)) && pa.IgnoreLists[Conversions.ToString(pa.network)].Contains(context.Nick) || new[] { "CHaN", "NiCK" }.Contains(context.CleanNick))
+                    if (MainForm.IgnoreLists.ContainsKey(Conversions.ToString(MainForm.network)) && MainForm.IgnoreLists[Conversions.ToString(MainForm.network)].Contains(context.Nick) || new[] { "CHaN", "NiCK" }.Contains(context.CleanNick))
                     {
                         return;
                     }
 
                     privado existing;
 
-                    if (pa.privateChatForms.TryGetValue(context.CleanNick, out existing) && pa.privateChatForms[context.CleanNick] != null && !pa.privateChatForms[context.CleanNick].IsDisposed)
+                    if (MainForm.privateChatForms.TryGetValue(context.CleanNick, out existing) && MainForm.privateChatForms[context.CleanNick] != null && !MainForm.privateChatForms[context.CleanNick].IsDisposed)
                     {
-                        pa.privateChatForms[context.CleanNick].AddMessage(message);
+                        MainForm.privateChatForms[context.CleanNick].AddMessage(message);
 
                         if (busyElsewhere || channelTyping)
                         {
                             return;
                         }
 
-                        pa.privateChatForms[context.CleanNick].BringToFront();
-                        pa.privateChatForms[context.CleanNick].txtSendMessage.Focus();
+                        MainForm.privateChatForms[context.CleanNick].BringToFront();
+                        MainForm.privateChatForms[context.CleanNick].txtSendMessage.Focus();
                         return;
                     }
 
-                    pa.privateChatForms.Remove(context.CleanNick);
-                    var zoom = Enumerable.Any<BufferedRichTextBox>(pa.channelRichTextBoxes.Values) ? Enumerable.First<BufferedRichTextBox>(pa.channelRichTextBoxes.Values).ZoomFactor : 1f;
-                    var chatForm = new privado(context.CleanNick, pa.irc, pa, zoom, true);
+                    MainForm.privateChatForms.Remove(context.CleanNick);
+                    var zoom = Enumerable.Any<BufferedRichTextBox>(MainForm.channelRichTextBoxes.Values) ? Enumerable.First<BufferedRichTextBox>(MainForm.channelRichTextBoxes.Values).ZoomFactor : 1f;
+                    var chatForm = new privado(context.CleanNick, MainForm.irc, MainForm, zoom, true);
                     chatForm.FormClosed += new FormClosedEventHandler(context.OnChatFormClosed);
                     chatForm.Show();
                     chatForm.AddMessage(message);
-                    pa.privateChatForms[context.CleanNick] = chatForm;
+                    MainForm.privateChatForms[context.CleanNick] = chatForm;
                     chatForm.Refresh();
 
                     if (!busyElsewhere && !channelTyping)
@@ -119,12 +119,12 @@ namespace Mini_CalreRel
 
                         if (channelTyping)
                         {
-                            pa.channelTextBoxes[pa.TabControl1.SelectedTab.Text].Focus();
+                            MainForm.channelTextBoxes[MainForm.TabControl1.SelectedTab.Text].Focus();
                         }
                     }
 
-                    pa.AppendText(pa.StatusTextBox, "\r\n" + time + " - ⚙\uFE0F Has recibido una acción en privado de ", Color.Black, false, null, false, pa.TabControl1, false);
-                    pa.AppendText(pa.StatusTextBox, context.CleanNick + "\r\n", Color.Black, true, null, false, pa.TabControl1, false);
+                    MainForm.AppendText(MainForm.StatusTextBox, "\r\n" + time + " - ⚙\uFE0F Has recibido una acción en privado de ", Color.Black, false, null, false, MainForm.TabControl1, false);
+                    MainForm.AppendText(MainForm.StatusTextBox, context.CleanNick + "\r\n", Color.Black, true, null, false, MainForm.TabControl1, false);
                 }
             }
         }
@@ -135,7 +135,7 @@ namespace Mini_CalreRel
 
             public string CleanNick;
 
-            public Form1.at Parent;
+            public Form1.QueryActionClosure Parent;
 
             internal bool HasPrefix(char prefix)
             {
@@ -144,177 +144,177 @@ namespace Mini_CalreRel
 
             internal void OnChatFormClosed(object sender, FormClosedEventArgs e)
             {
-                lock (Parent.pa.privateChatForms)
+                lock (Parent.MainForm.privateChatForms)
                 {
-                    Parent.pa.privateChatForms.Remove(CleanNick);
+                    Parent.MainForm.privateChatForms.Remove(CleanNick);
                 }
             }
         }
 
-        internal sealed class av
+        internal sealed class OpInvokeClosure
         {
-            public object ph;
+            public object Sender;
 
-            public Meebey.SmartIrc4net.OpEventArgs pi;
+            public Meebey.SmartIrc4net.OpEventArgs Args;
 
-            public Form1 pj;
+            public Form1 MainForm;
 
-            public av(av source)
+            public OpInvokeClosure(OpInvokeClosure source)
             {
                 if (source != null)
                 {
-                    ph = source.ph;
-                    pi = source.pi;
+                    Sender = source.Sender;
+                    Args = source.Args;
                 }
             }
 
-            internal void pk()
+            internal void Run()
             {
-                pj.OnOp(RuntimeHelpers.GetObjectValue(ph), pi);
+                MainForm.OnOp(RuntimeHelpers.GetObjectValue(Sender), Args);
             }
         }
 
-        internal sealed class aw
+        internal sealed class DeopInvokeClosure
         {
-            public object pl;
+            public object Sender;
 
-            public Meebey.SmartIrc4net.DeopEventArgs pm;
+            public Meebey.SmartIrc4net.DeopEventArgs Args;
 
-            public Form1 pn;
+            public Form1 MainForm;
 
-            public aw(aw source)
+            public DeopInvokeClosure(DeopInvokeClosure source)
             {
                 if (source != null)
                 {
-                    pl = source.pl;
-                    pm = source.pm;
+                    Sender = source.Sender;
+                    Args = source.Args;
                 }
             }
 
-            internal void po()
+            internal void Run()
             {
-                pn.OnDEOp(RuntimeHelpers.GetObjectValue(pl), pm);
+                MainForm.OnDEOp(RuntimeHelpers.GetObjectValue(Sender), Args);
             }
         }
 
-        internal sealed class ax
+        internal sealed class VoiceInvokeClosure
         {
-            public object pp;
+            public object Sender;
 
-            public Meebey.SmartIrc4net.VoiceEventArgs pq;
+            public Meebey.SmartIrc4net.VoiceEventArgs Args;
 
-            public Form1 pr;
+            public Form1 MainForm;
 
-            public ax(ax source)
+            public VoiceInvokeClosure(VoiceInvokeClosure source)
             {
                 if (source != null)
                 {
-                    pp = source.pp;
-                    pq = source.pq;
+                    Sender = source.Sender;
+                    Args = source.Args;
                 }
             }
 
-            internal void ps()
+            internal void Run()
             {
-                pr.OnVoice(RuntimeHelpers.GetObjectValue(pp), pq);
+                MainForm.OnVoice(RuntimeHelpers.GetObjectValue(Sender), Args);
             }
         }
 
-        internal sealed class ay
+        internal sealed class DevoiceInvokeClosure
         {
-            public object pt;
+            public object Sender;
 
-            public Meebey.SmartIrc4net.DevoiceEventArgs pu;
+            public Meebey.SmartIrc4net.DevoiceEventArgs Args;
 
-            public Form1 pv;
+            public Form1 MainForm;
 
-            public ay(ay source)
+            public DevoiceInvokeClosure(DevoiceInvokeClosure source)
             {
                 if (source != null)
                 {
-                    pt = source.pt;
-                    pu = source.pu;
+                    Sender = source.Sender;
+                    Args = source.Args;
                 }
             }
 
-            internal void pw()
+            internal void Run()
             {
-                pv.OnDEVoice(RuntimeHelpers.GetObjectValue(pt), pu);
+                MainForm.OnDEVoice(RuntimeHelpers.GetObjectValue(Sender), Args);
             }
         }
 
-        internal sealed class az
+        internal sealed class KeyMatchClosure
         {
-            public string px;
+            public string Key;
 
-            public az(az source)
+            public KeyMatchClosure(KeyMatchClosure source)
             {
                 if (source != null)
                 {
-                    px = source.px;
+                    Key = source.Key;
                 }
             }
 
-            internal bool py(string key)
+            internal bool Matches(string key)
             {
-                return string.Equals(key, px, StringComparison.OrdinalIgnoreCase);
+                return string.Equals(key, Key, StringComparison.OrdinalIgnoreCase);
             }
         }
 
-        internal sealed class ba
+        internal sealed class QueryMessageClosure
         {
-            public Meebey.SmartIrc4net.IrcEventArgs pz;
+            public Meebey.SmartIrc4net.IrcEventArgs Args;
 
-            public Form1 qa;
+            public Form1 MainForm;
 
-            public ba(ba source)
+            public QueryMessageClosure(QueryMessageClosure source)
             {
                 if (source != null)
                 {
-                    pz = source.pz;
+                    Args = source.Args;
                 }
             }
 
-            internal void qb()
+            internal void Run()
             {
                 var context = new PrivateMessageClosure(null);
                 context.Parent = this;
-                context.Nick = pz.Data.Nick;
-                var message = pz.Data.Message;
+                context.Nick = Args.Data.Nick;
+                var message = Args.Data.Message;
                 context.CleanNick = Enumerable.Any<char>("@+%", context.HasPrefix) ? context.Nick.Substring(1) : context.Nick;
-                bool busyElsewhere = Enumerable.Any<privado>(qa.privateChatForms.Values, (Func<privado, bool>)(frm => !string.IsNullOrWhiteSpace(frm.txtSendMessage.Text))) || Mini_CalreRel.My.MyProject.Forms.m_frmpass != null && !Mini_CalreRel.My.MyProject.Forms.frmpass.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmpass.Visible || (Mini_CalreRel.My.MyProject.Forms.m_frmchan != null && !Mini_CalreRel.My.MyProject.Forms.frmchan.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmchan.Visible);
-                bool channelTyping = qa.TabControl1.SelectedTab != null && qa.channelTextBoxes.ContainsKey(qa.TabControl1.SelectedTab.Text) && !string.IsNullOrWhiteSpace(qa.channelTextBoxes[qa.TabControl1.SelectedTab.Text].Text);
-                lock (qa.privateChatForms)
+                bool busyElsewhere = Enumerable.Any<privado>(MainForm.privateChatForms.Values, (Func<privado, bool>)(frm => !string.IsNullOrWhiteSpace(frm.txtSendMessage.Text))) || Mini_CalreRel.My.MyProject.Forms.m_frmpass != null && !Mini_CalreRel.My.MyProject.Forms.frmpass.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmpass.Visible || (Mini_CalreRel.My.MyProject.Forms.m_frmchan != null && !Mini_CalreRel.My.MyProject.Forms.frmchan.IsDisposed && Mini_CalreRel.My.MyProject.Forms.frmchan.Visible);
+                bool channelTyping = MainForm.TabControl1.SelectedTab != null && MainForm.channelTextBoxes.ContainsKey(MainForm.TabControl1.SelectedTab.Text) && !string.IsNullOrWhiteSpace(MainForm.channelTextBoxes[MainForm.TabControl1.SelectedTab.Text].Text);
+                lock (MainForm.privateChatForms)
                 {
-                    if (qa.IgnoreLists.ContainsKey(Conversions.ToString(qa.network)) && qa.IgnoreLists[Conversions.ToString(qa.network)].Contains(context.Nick) || new[] { "CHaN", "NiCK", "MeMO", "CReG" }.Contains(context.CleanNick))
+                    if (MainForm.IgnoreLists.ContainsKey(Conversions.ToString(MainForm.network)) && MainForm.IgnoreLists[Conversions.ToString(MainForm.network)].Contains(context.Nick) || new[] { "CHaN", "NiCK", "MeMO", "CReG" }.Contains(context.CleanNick))
                     {
                         return;
                     }
 
                     privado existing;
 
-                    if (qa.privateChatForms.TryGetValue(context.CleanNick, out existing) && qa.privateChatForms[context.CleanNick] != null && !qa.privateChatForms[context.CleanNick].IsDisposed)
+                    if (MainForm.privateChatForms.TryGetValue(context.CleanNick, out existing) && MainForm.privateChatForms[context.CleanNick] != null && !MainForm.privateChatForms[context.CleanNick].IsDisposed)
                     {
-                        qa.privateChatForms[context.CleanNick].AddMessage(message);
+                        MainForm.privateChatForms[context.CleanNick].AddMessage(message);
 
                         if (busyElsewhere || channelTyping)
                         {
                             return;
                         }
 
-                        qa.privateChatForms[context.CleanNick].BringToFront();
-                        qa.privateChatForms[context.CleanNick].txtSendMessage.Focus();
+                        MainForm.privateChatForms[context.CleanNick].BringToFront();
+                        MainForm.privateChatForms[context.CleanNick].txtSendMessage.Focus();
                         return;
                     }
 
-                    qa.privateChatForms.Remove(context.CleanNick);
-                    var zoom = Enumerable.Any<BufferedRichTextBox>(qa.channelRichTextBoxes.Values) ? Enumerable.First<BufferedRichTextBox>(qa.channelRichTextBoxes.Values).ZoomFactor : 1f;
-                    var chatForm = new privado(context.CleanNick, qa.irc, qa, zoom, true);
+                    MainForm.privateChatForms.Remove(context.CleanNick);
+                    var zoom = Enumerable.Any<BufferedRichTextBox>(MainForm.channelRichTextBoxes.Values) ? Enumerable.First<BufferedRichTextBox>(MainForm.channelRichTextBoxes.Values).ZoomFactor : 1f;
+                    var chatForm = new privado(context.CleanNick, MainForm.irc, MainForm, zoom, true);
                     chatForm.FormClosed += new FormClosedEventHandler(context.OnChatFormClosed);
                     chatForm.Show();
-                    qa.newmsg = message;
-                    qa.ismsg = true;
-                    qa.privateChatForms[context.CleanNick] = chatForm;
+                    MainForm.newmsg = message;
+                    MainForm.ismsg = true;
+                    MainForm.privateChatForms[context.CleanNick] = chatForm;
                     chatForm.Refresh();
 
                     if (!busyElsewhere && !channelTyping)
@@ -328,11 +328,11 @@ namespace Mini_CalreRel
 
                         if (channelTyping)
                         {
-                            qa.channelTextBoxes[qa.TabControl1.SelectedTab.Text].Focus();
+                            MainForm.channelTextBoxes[MainForm.TabControl1.SelectedTab.Text].Focus();
                         }
                     }
 
-                    qa.getQuery = true;
+                    MainForm.getQuery = true;
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace Mini_CalreRel
 
             public string CleanNick;
 
-            public Form1.ba Parent;
+            public Form1.QueryMessageClosure Parent;
 
             public PrivateMessageClosure(PrivateMessageClosure source)
             {
@@ -361,42 +361,42 @@ namespace Mini_CalreRel
 
             internal void OnChatFormClosed(object sender, FormClosedEventArgs e)
             {
-                lock (Parent.qa.privateChatForms)
+                lock (Parent.MainForm.privateChatForms)
                 {
-                    Parent.qa.privateChatForms.Remove(CleanNick);
+                    Parent.MainForm.privateChatForms.Remove(CleanNick);
                 }
             }
         }
 
-        internal sealed class bc
+        internal sealed class CloseFormClosure
         {
-            public Form qh;
+            public Form Window;
 
-            public bc(bc source)
+            public CloseFormClosure(CloseFormClosure source)
             {
                 if (source != null)
                 {
-                    qh = source.qh;
+                    Window = source.Window;
                 }
             }
 
-            internal void qi()
+            internal void Close()
             {
-                qh.Close();
+                Window.Close();
             }
         }
 
-        internal sealed partial class bd
+        internal sealed partial class RawMessageClosure
         {
-            public Meebey.SmartIrc4net.IrcEventArgs qj;
+            public Meebey.SmartIrc4net.IrcEventArgs Args;
 
-            public Form1 qk;
+            public Form1 MainForm;
 
-            public bd(bd source)
+            public RawMessageClosure(RawMessageClosure source)
             {
                 if (source != null)
                 {
-                    qj = source.qj;
+                    Args = source.Args;
                 }
             }
         }

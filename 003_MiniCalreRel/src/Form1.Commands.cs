@@ -33,31 +33,31 @@ namespace Mini_CalreRel
         }
 
         // Thread body started after "/j": clears getingModes 10 s later.
-        private void cy()
+        private void ClearGetingModesAfterJoin()
         {
             TerminarGetingModes1();
         }
 
         // Thread body started after a double-clicked channel join: clears getingModes 10 s later.
-        private void cz()
+        private void ClearGetingModesAfterChannelClick()
         {
             TerminarGetingModes2();
         }
 
         // Started after the chatzona verification is done.
-        private void ct()
+        private void JoinFirstChannelAfterVerification()
         {
             UnirPrimerCanal1();
         }
 
         // Started once the connection is complete.
-        private void cu()
+        private void JoinFirstChannelAfterConnect()
         {
             UnirPrimerCanal2();
         }
 
         // Selector for the selected nick list items: the nick without its prefix.
-        private string da(string n)
+        private string NickWithoutPrefix(string n)
         {
             return LimpiarNick1(n);
         }

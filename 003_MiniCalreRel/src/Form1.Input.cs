@@ -266,7 +266,7 @@ namespace Mini_CalreRel
                     {
                         TabControl1.SelectedTab = existingTab.Value;
                     }
-                    Thread thread = new Thread(new ThreadStart(cy));
+                    Thread thread = new Thread(new ThreadStart(ClearGetingModesAfterJoin));
                     // A background thread does not keep the process alive on exit.
                     thread.IsBackground = true;
                     thread.Start();

@@ -364,9 +364,9 @@ namespace Mini_CalreRel
             {
                 // ox opens the list window if none is open and builds the row (entries named "*"
                 // are not added); oy adds it to the window.
-                var row = new ar { ow = new aq { os = e, ot = this } };
-                row.ox();
-                row.oy();
+                var row = new ListRowClosure { Entry = new ListEntryClosure { Args = e, MainForm = this } };
+                row.BuildRow();
+                row.AddRowsToWindow();
             }
 
             // The list is modified only on the UI thread, through Invoke, which returns once the

@@ -6,11 +6,11 @@ namespace Mini_CalreRel
 {
     public partial class Form1
     {
-        // Incoming private message, already on the UI thread: the closure ba holds the logic
+        // Incoming private message, already on the UI thread: the closure QueryMessageClosure holds the logic
         // (ignored nicks and services skipped, open window reused or a new one opened).
         private void OnQueryMessageInvoke(object sender, IrcEventArgs e)
         {
-            new ba(null) { pz = e, qa = this }.qb();
+            new QueryMessageClosure(null) { Args = e, MainForm = this }.Run();
         }
 
         // Creates the private window with the nick, or brings back the one already open.

@@ -13,9 +13,9 @@ namespace Mini_CalreRel
 {
     public partial class Form1 : System.Windows.Forms.Form
     {
-        internal sealed partial class bd
+        internal sealed partial class RawMessageClosure
         {
-            private partial struct be : IAsyncStateMachine
+            private partial struct RawMessageStateMachine : IAsyncStateMachine
             {
                 internal void MoveNext()
                 {
@@ -39,13 +39,13 @@ namespace Mini_CalreRel
                     catch (Exception projectError2)
                     {
                         ProjectData.SetProjectError(projectError2);
-                        qm = -2;
-                        qn.SetException(projectError2);
+                        State = -2;
+                        Builder.SetException(projectError2);
                         ProjectData.ClearProjectError();
                         return;
                     }
-                    qm = -2;
-                    qn.SetResult();
+                    State = -2;
+                    Builder.SetResult();
                 }
 
                 void IAsyncStateMachine.MoveNext()
@@ -55,13 +55,13 @@ namespace Mini_CalreRel
 
                 private void ProcessRawMessage()
                 {
-                    var args = qo.qj;
+                    var args = Closure.Args;
                     if (args == null || args.Data == null || string.IsNullOrEmpty(args.Data.Message) || args.Data.Type == Meebey.SmartIrc4net.ReceiveType.ChannelMessage || args.Data.Type == Meebey.SmartIrc4net.ReceiveType.ChannelAction || Operators.CompareString(args.Data.Message, "No such channel", true) == 0)
                     {
                         return;
                     }
                     var data = args.Data;
-                    Form1 form = qo.qk;
+                    Form1 form = Closure.MainForm;
 
                     // The ban-list entry is split on single spaces: field 3 is the channel, field
                     // 4 the mask, field 5 the setter. Message holds the set time in Unix seconds.
@@ -153,7 +153,8 @@ namespace Mini_CalreRel
                         }
                     }
                     // Chatzona verification success. It offers the F3/F9 rejoin, clears
-                    // rawResponse and starts ct on a thread-pool thread without awaiting it.
+                    // rawResponse and starts JoinFirstChannelAfterVerification on a thread-pool
+                    // thread without awaiting it.
                     if (form.server.ToLower().Contains("chatzona.org") && data.Message.Contains("VERIFICATION_DONE"))
                     {
                         form.UpdateStatus("VERIFICACION ACEPTADA");
@@ -164,7 +165,7 @@ namespace Mini_CalreRel
                         form.AppendText(form.StatusTextBox, " para ingresar directamente en los canales de la última sesión.\r\n", Color.Black, false, null, false, form.TabControl1, false);
                         form.ZonaReJoin = true;
                         form.rawResponse = false;
-                        Task.Run(new Action(form.ct));
+                        Task.Run(new Action(form.JoinFirstChannelAfterVerification));
                         form.TextBox1.Focus();
                         return;
                     }
@@ -896,8 +897,8 @@ namespace Mini_CalreRel
                         }
                     }
                     // Runs once each time showchan is cleared. It loads the saved text style and
-                    // color. On chatzona it stops before the disconnect button is set up and cu is
-                    // started.
+                    // color. On chatzona it stops before the disconnect button is set up and
+                    // JoinFirstChannelAfterConnect is started.
                     if (form.isConnected && !form.showchan)
                     {
                         form.showchan = true;
@@ -915,7 +916,7 @@ namespace Mini_CalreRel
                         form.Button4.Text = "DESCONECTAR";
                         form.Button4.Enabled = true;
                         form.myToolTip.SetToolTip(form.Button4, "Desconectar del Servidor");
-                        Task.Run(new Action(form.cu));
+                        Task.Run(new Action(form.JoinFirstChannelAfterConnect));
                         form.TextBox1.Focus();
                     }
                     // USERHOST replies are matched both by the parsed reply code and by the raw
@@ -933,18 +934,18 @@ namespace Mini_CalreRel
                         int equalsIndex = userhost.IndexOf('=');
                         if (equalsIndex > 0)
                         {
-                            bf closure = new bf(null);
-                            closure.qq = qo;
+                            UserhostReplyClosure closure = new UserhostReplyClosure(null);
+                            closure.Parent = Closure;
                             string replyNick = userhost.Substring(0, equalsIndex).Trim();
                             // A trailing '*' on the nick is removed before comparing. "Ana*=+..."
                             // gives "Ana". The comparison ignores case.
-                            closure.qp = replyNick.TrimEnd('*');
-                            if (form.pendingUserhostNick != null && Operators.CompareString(closure.qp, form.pendingUserhostNick.ToLowerInvariant(), true) == 0)
+                            closure.Nick = replyNick.TrimEnd('*');
+                            if (form.pendingUserhostNick != null && Operators.CompareString(closure.Nick, form.pendingUserhostNick.ToLowerInvariant(), true) == 0)
                             {
                                 // pendingUserhostNick is cleared before the Invoke so that a
-                                // second matching reply does not invoke qr again.
+                                // second matching reply does not invoke OpenQuery again.
                                 form.pendingUserhostNick = null;
-                                form.Invoke(new a(closure.qr));
+                                form.Invoke(new UiCallback(closure.OpenQuery));
                             }
                         }
                         // The counter drops by one for every USERHOST reply, matched or not.

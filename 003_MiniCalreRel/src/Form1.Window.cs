@@ -17,17 +17,17 @@ namespace Mini_CalreRel
         /// <summary>
         /// The OnList closure: the 322 entry (os) and the window that receives it (ot).
         /// </summary>
-        internal sealed class aq
+        internal sealed class ListEntryClosure
         {
-            public ListEventArgs os;
-            public Form1 ot;
+            public ListEventArgs Args;
+            public Form1 MainForm;
         }
 
-        internal sealed partial class ar
+        internal sealed partial class ListRowClosure
         {
-            public aq ow;
+            public ListEntryClosure Entry;
 
-            public List<ListViewItem> ov = new List<ListViewItem>();
+            public List<ListViewItem> Rows = new List<ListViewItem>();
         }
 
         // Campos

@@ -7,35 +7,36 @@ namespace Mini_CalreRel
     {
         /// <summary>
         /// Every raw line from the server, on the UI thread (OnRawMessage invokes it). The work is
-        /// done by the state machine bd.be (Form1.RawReplies.cs), which this starts for the line.
+        /// done by the state machine RawMessageClosure.RawMessageStateMachine
+        /// (Form1.RawReplies.cs), which this starts for the line.
         /// </summary>
         private void OnRawMessageInvoke(object sender, IrcEventArgs e)
         {
-            new bd(null) { qj = e, qk = this }.Start();
+            new RawMessageClosure(null) { Args = e, MainForm = this }.Start();
         }
 
-        internal delegate void a();
+        internal delegate void UiCallback();
 
-        internal sealed partial class bd
+        internal sealed partial class RawMessageClosure
         {
             internal void Start()
             {
-                be stateMachine = default;
-                stateMachine.qo = this;
-                stateMachine.qn = AsyncTaskMethodBuilder.Create();
-                stateMachine.qm = -1;
-                stateMachine.qn.Start(ref stateMachine);
+                RawMessageStateMachine stateMachine = default;
+                stateMachine.Closure = this;
+                stateMachine.Builder = AsyncTaskMethodBuilder.Create();
+                stateMachine.State = -1;
+                stateMachine.Builder.Start(ref stateMachine);
             }
 
-            private partial struct be
+            private partial struct RawMessageStateMachine
             {
-                public int qm;
-                public AsyncTaskMethodBuilder qn;
-                public bd qo;
+                public int State;
+                public AsyncTaskMethodBuilder Builder;
+                public RawMessageClosure Closure;
 
                 void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
                 {
-                    qn.SetStateMachine(stateMachine);
+                    Builder.SetStateMachine(stateMachine);
                 }
             }
         }
@@ -43,23 +44,23 @@ namespace Mini_CalreRel
         /// <summary>
         /// The USERHOST reply for the nick a /query asked about (Form1.RawReplies.cs): opens its private window.
         /// </summary>
-        internal sealed class bf
+        internal sealed class UserhostReplyClosure
         {
-            public string qp;
-            public bd qq;
+            public string Nick;
+            public RawMessageClosure Parent;
 
-            public bf(bf other)
+            public UserhostReplyClosure(UserhostReplyClosure other)
             {
                 if (other != null)
                 {
-                    qp = other.qp;
-                    qq = other.qq;
+                    Nick = other.Nick;
+                    Parent = other.Parent;
                 }
             }
 
-            internal void qr()
+            internal void OpenQuery()
             {
-                qq.qk.OpenQuery(qp);
+                Parent.MainForm.OpenQuery(Nick);
             }
         }
     }
