@@ -260,13 +260,13 @@ namespace Mini_CalreRel
                 {
                     // Preconditions: channelTopics and channelTextBoxes must already hold the
                     // clicked channel, since their indexers throw on a missing key. The channel is
-                    // removed from channelTabs before IrcJoin is sent.
+                    // removed from channelTabs before RfcJoin is sent.
                     rtb.Parent.Text = clickedLink;
                     TopText.Text = channelTopics[clickedLink];
                     var tb = channelTextBoxes[clickedLink];
                     tb.Parent.Focus();
                     channelTabs.Remove(clickedLink);
-                    irc.IrcJoin(clickedLink);
+                    irc.RfcJoin(clickedLink);
                     SelectLastNChars(StatusTextBox, 23);
                     tb.Refresh();
                     TabControl1.Refresh();
@@ -509,7 +509,7 @@ namespace Mini_CalreRel
                 if (!p.Value.HasLeft)
                 {
                     // Sólo se procesan canales que NO hayan sido abandonados manualmente
-                    irc.ExecuteCmd("PART " + p.Key);
+                    irc.WriteLine("PART " + p.Key);
                 }
             }
 
@@ -550,7 +550,7 @@ namespace Mini_CalreRel
                 // Volver a unirnos
                 // OnJoin clears isRejoin when the join of the last saved channel comes back.
                 lastChannelName = channelName;
-                irc.IrcJoin(channelName);
+                irc.RfcJoin(channelName);
                 await Task.Delay(1000);
             }
 
@@ -1202,7 +1202,7 @@ namespace Mini_CalreRel
 
             // 3) Mensaje privado al usuario
             string msg = $"Te he dado OP en el canal {canal}, ¡a disfrutar! :-)";
-            irc.MesPriv(selectedUser, msg);
+            irc.SendMessage(SendType.Message, selectedUser, msg);
 
             // Ocultar formulario de privados
             if (Application.OpenForms[nameof(privado)] != null)

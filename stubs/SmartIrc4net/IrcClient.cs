@@ -359,13 +359,6 @@ namespace Meebey.SmartIrc4net
         public void Unban(string channel, string hostmask) => WriteLine("MODE " + channel + " -b " + hostmask);
         public void Op(string channel, string nickname) => WriteLine("MODE " + channel + " +o " + nickname);
 
-        /// <summary>JOIN channel (same as <see cref="RfcJoin(string)"/>).</summary>
-        public void IrcJoin(string channel) => RfcJoin(channel);
-        /// <summary>Sends a raw command line (same as <see cref="WriteLine(string)"/>).</summary>
-        public void ExecuteCmd(string command) => WriteLine(command);
-        /// <summary>PRIVMSG nickname :text.</summary>
-        public void MesPriv(string nickname, string message) => WriteLine("PRIVMSG " + nickname + " :" + message);
-
         // ---------------------------------------------------------------- receiving
 
         private bool IsMe(string nick) => nick != null && string.Equals(nick, Nickname, StringComparison.OrdinalIgnoreCase);

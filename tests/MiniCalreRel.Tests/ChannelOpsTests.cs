@@ -102,7 +102,7 @@ namespace MiniCalreRel.Tests
         private void Flush(RawIrcUser user)
         {
             string marker = Unique("marca");
-            App.Ui(() => F.irc.MesPriv(user.Nick, marker));
+            App.Ui(() => F.irc.SendMessage(Meebey.SmartIrc4net.SendType.Message, user.Nick, marker));
             user.WaitFor(l => l.EndsWith(":" + marker));
         }
 

@@ -81,7 +81,7 @@ namespace MiniCalreRel.Tests
         private void Flush(RawIrcUser user)
         {
             string marker = Unique("marca");
-            App.Ui(() => F.irc.MesPriv(user.Nick, marker));
+            App.Ui(() => F.irc.SendMessage(SendType.Message, user.Nick, marker));
             user.WaitFor(l => l.EndsWith(":" + marker));
         }
 
