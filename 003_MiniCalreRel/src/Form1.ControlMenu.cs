@@ -17,7 +17,7 @@ namespace Mini_CalreRel
 {
     public partial class Form1 : Form
     {
-        public async void QuiebrahuevosToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        public async void DarOpSeleccionados(object sender, System.EventArgs e)
         {
             rawResponse = true;
             string channel = GetActiveChannel();
@@ -60,7 +60,7 @@ namespace Mini_CalreRel
             }
         }
 
-        public async void QuitarOpToolStripMenuItem_Click(object sender, System.EventArgs e)
+        public async void QuitarOpSeleccionados(object sender, System.EventArgs e)
         {
             rawResponse = true;
             string channel = GetActiveChannel();
@@ -93,7 +93,7 @@ namespace Mini_CalreRel
             }
         }
 
-        public async void DarVozToolStripMenuItem_Click(object sender, System.EventArgs e)
+        public async void DarVozSeleccionados(object sender, System.EventArgs e)
         {
             rawResponse = true;
             string channel = GetActiveChannel();
@@ -125,7 +125,7 @@ namespace Mini_CalreRel
             }
         }
 
-        public async void QuitarVozToolStripMenuItem_Click(object sender, System.EventArgs e)
+        public async void ExpulsarSeleccionados(object sender, System.EventArgs e)
         {
             ListBox channelListBox;
             rawResponse = true;
@@ -146,7 +146,7 @@ namespace Mini_CalreRel
             }
         }
 
-        public async void QuitarVozToolStripMenuItem1_Click(object sender, System.EventArgs e)
+        public async void QuitarVozSeleccionados(object sender, System.EventArgs e)
         {
             rawResponse = true;
             string channel = GetActiveChannel();

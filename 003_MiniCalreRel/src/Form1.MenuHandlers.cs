@@ -805,7 +805,7 @@ namespace Mini_CalreRel
                     SiRegUserEnListaCer(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da OP en " + canal, canal);
                 }
-                QuiebrahuevosToolStripMenuItem1_Click(sender, e);
+                DarOpSeleccionados(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -843,7 +843,7 @@ namespace Mini_CalreRel
                     SiRegUserEnLista(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita OP en " + canal, canal);
                 }
-                QuitarOpToolStripMenuItem_Click(sender, e);
+                QuitarOpSeleccionados(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -872,7 +872,7 @@ namespace Mini_CalreRel
                     SiRegUserEnLista(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da voz en " + canal, canal);
                 }
-                DarVozToolStripMenuItem_Click(sender, e);
+                DarVozSeleccionados(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -901,7 +901,7 @@ namespace Mini_CalreRel
                     SiRegUserEnListaCer(userNick);
                     PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita voz en " + canal, canal);
                 }
-                QuitarVozToolStripMenuItem1_Click(sender, e);
+                QuitarVozSeleccionados(sender, e);
 
                 // Mostrar confirmación
                 if (selectedUsers.Count > 0)
@@ -941,7 +941,7 @@ namespace Mini_CalreRel
                 }
 
                 // Expulsar a cada usuario seleccionado
-                QuitarVozToolStripMenuItem_Click(sender, e);
+                ExpulsarSeleccionados(sender, e);
 
                 await Task.Delay(2000);
                 TabControl1.SelectedIndex = 0;
