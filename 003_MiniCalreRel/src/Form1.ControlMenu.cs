@@ -22,7 +22,6 @@ namespace Mini_CalreRel
             rawResponse = true;
             string channel = GetActiveChannel();
             var channelListBox = channelListBoxes[channel];
-            DateTime.Now.ToString("HH:mm");
             int selectedCount = channelListBox.SelectedItems.Count;
             var selectedUsers = channelListBox.SelectedItems.Cast<string>().Select(FormatNickForOp).ToList();
 
@@ -65,7 +64,6 @@ namespace Mini_CalreRel
             rawResponse = true;
             string channel = GetActiveChannel();
             var channelListBox = channelListBoxes[channel];
-            DateTime.Now.ToString("HH:mm");
             int selectedCount = channelListBox.SelectedItems.Count;
             var selectedUsers = channelListBox.SelectedItems.Cast<string>().Select(FormatNickForDeop).ToList();
 
@@ -98,7 +96,6 @@ namespace Mini_CalreRel
             rawResponse = true;
             string channel = GetActiveChannel();
             var channelListBox = channelListBoxes[channel];
-            DateTime.Now.ToString("HH:mm");
             int selectedCount = channelListBox.SelectedItems.Count;
             var selectedUsers = channelListBox.SelectedItems.Cast<string>().Select(FormatNickForVoice).ToList();
 
@@ -134,9 +131,6 @@ namespace Mini_CalreRel
             // SelectedIndex is -1 when nothing is selected, and then no kick is sent.
             if (channelListBox.SelectedIndex != -1)
             {
-                DateTime.Now.ToString("HH:mm");
-                System.Collections.Generic.List<string> selectedUsers = channelListBox.SelectedItems.Cast<string>().ToList();
-                int selectedCount = channelListBox.SelectedItems.Count;
                 foreach (string usuario in channelListBox.SelectedItems)
                 {
                     irc.RfcKick(channel, usuario.TrimStart('+', '%', '@'), "\u0002Mini-CalreRel[2.5]\u0002 • [Expulsado por \u0002" + nick + "\u0002]");
@@ -151,7 +145,6 @@ namespace Mini_CalreRel
             rawResponse = true;
             string channel = GetActiveChannel();
             var channelListBox = channelListBoxes[channel];
-            DateTime.Now.ToString("HH:mm");
             int selectedCount = channelListBox.SelectedItems.Count;
             var selectedUsers = channelListBox.SelectedItems.Cast<string>().Select(FormatNickForDevoice).ToList();
 
@@ -159,7 +152,7 @@ namespace Mini_CalreRel
             {
                 foreach (var user in selectedUsers)
                 {
-                    irc.SendMessage(SendType.Message, "CHaN", "DEVOICE " + channel + " " + Conversions.ToString(user));
+                    irc.SendMessage(SendType.Message, "CHaN", "DEVOICE " + channel + " " + user);
                     await Task.Delay(50);
                 }
             }
