@@ -10,7 +10,7 @@ using Xunit;
 namespace MiniCalreRel.Tests
 {
     /// <summary>
-    /// Channel operations from the nick-list menu (issue 6), driven through the wired menu items of
+    /// Channel operations from the nick-list menu, driven through the wired menu items of
     /// the running Form1, as channel operator on the local ngircd, with raw second users.
     /// </summary>
     [Collection("ngircd")]

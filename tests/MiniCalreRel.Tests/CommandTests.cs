@@ -11,7 +11,7 @@ using Xunit;
 namespace MiniCalreRel.Tests
 {
     /// <summary>
-    /// Typed commands (issue 5): the Estado input line and the channel inputs reach the command
+    /// Typed commands: the Estado input line and the channel inputs reach the command
     /// parser through SendCommand; each kind of command is seen by a second raw client (some of
     /// them named as the network services) or in the Estado text.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace MiniCalreRel.Tests
 {
     /// <summary>
-    /// Private chat (issue 4): a second user's PRIVMSG reaches the running Form1 through the IRC
+    /// Private chat: a second user's PRIVMSG reaches the running Form1 through the IRC
     /// client, opens a privado window, and text typed there goes back to that user.
     /// </summary>
     [Collection("ngircd")]

@@ -14,7 +14,7 @@ using Xunit;
 namespace MiniCalreRel.Tests
 {
     /// <summary>
-    /// The window's remaining jobs (issue 7): the channel list, the rejoin, joining from Estado, the
+    /// The window's remaining jobs: the channel list, the rejoin, joining from Estado, the
     /// nick menu from the channel text, blocking privates, the service look-ups, the fonts and the
     /// writing colour, driven through the wired handlers of the running Form1 on the local ngircd.
     /// </summary>
