@@ -133,7 +133,7 @@ namespace Mini_CalreRel
             IRCopLists[netKey].Add(nick);
         }
 
-        private void OnWhois(object sender, WhoEventArgs e)
+        private void OnWho(object sender, WhoEventArgs e)
         {
             try
             {

@@ -148,7 +148,7 @@ namespace Mini_CalreRel
             irc.OnChannelAction += OnAction;
             irc.OnQueryAction += OnQueryAction;
             irc.OnInvite += OnInvite;
-            irc.OnWho += OnWhois;
+            irc.OnWho += OnWho;
             irc.OnUnban += OnUnban;
             irc.OnList += OnList;
             irc.OnError += OnError;
