@@ -186,8 +186,8 @@ namespace Mini_CalreRel
             // Errors whose text contains "Closing link" are not shown.
             if (!e.Data.Message.Contains("Closing link"))
             {
-                string fecha = DateTime.Now.ToString("HH:mm");
-                UpdateStatus("\r\n" + fecha + " - " + "⚠️" + " " + "Error: " + e.Data.Message);
+                string time = DateTime.Now.ToString("HH:mm");
+                UpdateStatus("\r\n" + time + " - " + "⚠️" + " " + "Error: " + e.Data.Message);
             }
         }
 
@@ -196,11 +196,11 @@ namespace Mini_CalreRel
             string channel = e.Channel;
             string newTopic = e.NewTopic;
             string who = e.Who;
-            string fecha = DateTime.Now.ToString("HH:mm");
+            string time = DateTime.Now.ToString("HH:mm");
             if (channelRichTextBoxes.ContainsKey(channel))
             {
                 RichTextBox rtb = channelRichTextBoxes[channel];
-                AppendText(rtb, string.Format("{0}             *** ", fecha), Color.Black, false, currentFont);
+                AppendText(rtb, string.Format("{0}             *** ", time), Color.Black, false, currentFont);
                 AppendText(rtb, string.Format("{0}", who), Color.Black, true, currentFont);
                 AppendText(rtb, " pone ", Color.Black, false, currentFont);
                 AppendText(rtb, "TOPIC", Color.Black, true, currentFont);
@@ -306,7 +306,7 @@ namespace Mini_CalreRel
             // The mode line is written only while CheckBox3 is checked.
             if (CheckBox3.Checked == true)
             {
-                string fecha = DateTime.Now.ToString("HH:mm");
+                string time = DateTime.Now.ToString("HH:mm");
                 if (channelRichTextBoxes.ContainsKey(modeUser))
                 {
                     RichTextBox rtb = channelRichTextBoxes[modeUser];
@@ -314,7 +314,7 @@ namespace Mini_CalreRel
                     // network name.
                     if (string.IsNullOrWhiteSpace(nick))
                         nick = "IRC-Hispano";
-                    AppendText(rtb, string.Format("{0}             *** ", fecha), Color.DarkViolet, false, currentFont);
+                    AppendText(rtb, string.Format("{0}             *** ", time), Color.DarkViolet, false, currentFont);
                     AppendText(rtb, string.Format("{0}", nick), Color.DarkViolet, true, currentFont);
                     AppendText(rtb, " ha puesto modo ", Color.DarkViolet, false, currentFont);
                     AppendText(rtb, string.Format("[{0}]", cambios), Color.DarkViolet, true, currentFont);
@@ -332,7 +332,7 @@ namespace Mini_CalreRel
                 string message = e.Data.Message;
                 string host = e.Data.From;
                 string ident = e.Data.Ident;
-                string fecha = DateTime.Now.ToString("HH:mm");
+                string time = DateTime.Now.ToString("HH:mm");
 
                 // Notices for channels with no open tab are dropped; any exception in this handler
                 // is swallowed.
@@ -349,7 +349,7 @@ namespace Mini_CalreRel
                     }
                     else
                     {
-                        AppendText(rtb, string.Format("{0} {1} ", fecha, avisos) + "\r\n", Color.Navy, false, currentFont);
+                        AppendText(rtb, string.Format("{0} {1} ", time, avisos) + "\r\n", Color.Navy, false, currentFont);
                     }
                 }
             }
@@ -453,8 +453,8 @@ namespace Mini_CalreRel
         private void OnInvite(object sender, InviteEventArgs e)
         {
             string channel = e.Data.Channel;
-            string fecha = DateTime.Now.ToString("HH:mm");
-            AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", fecha), Color.Black, false, null, false, TabControl1);
+            string time = DateTime.Now.ToString("HH:mm");
+            AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", time), Color.Black, false, null, false, TabControl1);
             AppendText(StatusTextBox, e.Who, Color.Black, true, null, false, TabControl1);
             AppendText(StatusTextBox, " te ha invitado 🏷️" + " al canal ", Color.Black, false, null, false, TabControl1);
             AppendText(StatusTextBox, channel, Color.Black, true, null, false, TabControl1);
@@ -505,12 +505,12 @@ namespace Mini_CalreRel
             string channel = e.Data.Channel;
             string op = !string.IsNullOrEmpty(e.Who) ? e.Who : "IRC-Hispano";
             string whom = e.Whom;
-            string fecha = DateTime.Now.ToString("HH:mm");
-            string fechaa = DateTime.Now.ToString("HH:mm:ss");
+            string time = DateTime.Now.ToString("HH:mm");
+            string timeWithSeconds = DateTime.Now.ToString("HH:mm:ss");
             string rawMessage = e.Data.RawMessage;
             // The key is the raw line plus the current second, so the same MODE line raised again
             // within that second is processed once.
-            string messageKey = $"{rawMessage} | {fechaa}";
+            string messageKey = $"{rawMessage} | {timeWithSeconds}";
             if (!processedMessages.Contains(messageKey))
             {
                 processedMessages.Add(messageKey);
@@ -562,16 +562,16 @@ namespace Mini_CalreRel
                     if (string.Equals(op, me, StringComparison.OrdinalIgnoreCase))
                     {
                         modeon = true;
-                        AppendText(rtb, string.Format("{0}             *** Has dado @/OP a ", fecha), Color.ForestGreen, false, currentFont);
+                        AppendText(rtb, string.Format("{0}             *** Has dado @/OP a ", time), Color.ForestGreen, false, currentFont);
                         AppendText(rtb, string.Format("[+o {0}] ", string.Join(", ", opedUsers)) + "\r\n", Color.ForestGreen, true, currentFont);
                     }
                     else if (string.Equals(lastOpped, me, StringComparison.OrdinalIgnoreCase))
                     {
-                        AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", fecha), Color.Black, false, null, false, TabControl1);
+                        AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", time), Color.Black, false, null, false, TabControl1);
                         AppendText(StatusTextBox, op, Color.Black, true, null, false, TabControl1);
                         AppendText(StatusTextBox, " te ha dado [@/OP] 🎖️" + " en ", Color.Black, false, null, false, TabControl1);
                         AppendText(StatusTextBox, channel + "\r\n", Color.Black, true, null, false, TabControl1);
-                        AppendText(rtb, string.Format("{0}             *** ", fecha), Color.ForestGreen, false, currentFont);
+                        AppendText(rtb, string.Format("{0}             *** ", time), Color.ForestGreen, false, currentFont);
                         AppendText(rtb, string.Format("{0}", op), Color.ForestGreen, true, currentFont);
                         AppendText(rtb, " te ha dado @/OP ", Color.ForestGreen, false, currentFont);
                         AppendText(rtb, "[+o " + whom + "] " + "\r\n", Color.ForestGreen, true, currentFont);
@@ -583,7 +583,7 @@ namespace Mini_CalreRel
                         // Ops between other users are shown only while CheckBox3 is checked.
                         if (CheckBox3.Checked == true)
                         {
-                            AppendText(rtb, string.Format("{0}             *** ", fecha), Color.ForestGreen, false, currentFont);
+                            AppendText(rtb, string.Format("{0}             *** ", time), Color.ForestGreen, false, currentFont);
                             AppendText(rtb, string.Format("{0}", op), Color.ForestGreen, true, currentFont);
                             AppendText(rtb, " ha dado @/OP a ", Color.ForestGreen, false, currentFont);
                             AppendText(rtb, string.Format("[+o {0}] ", string.Join(", ", opedUsers)) + "\r\n", Color.ForestGreen, true, currentFont);
@@ -606,10 +606,10 @@ namespace Mini_CalreRel
             string me = irc.Nickname;
             string channel = e.Data.Channel;
             string op = e.Who;
-            string fecha = DateTime.Now.ToString("HH:mm");
-            string fechaa = DateTime.Now.ToString("HH:mm:ss");
+            string time = DateTime.Now.ToString("HH:mm");
+            string timeWithSeconds = DateTime.Now.ToString("HH:mm:ss");
             string message = e.Data.RawMessage;
-            string messageKey = $"{message} | {fechaa}";
+            string messageKey = $"{message} | {timeWithSeconds}";
             if (!processedMessages.Contains(messageKey))
             {
                 processedMessages.Add(messageKey);
@@ -657,16 +657,16 @@ namespace Mini_CalreRel
                     if (string.Equals(op, me, StringComparison.OrdinalIgnoreCase))
                     {
                         modeon = true;
-                        AppendText(rtb, string.Format("{0}             *** Has quitado @/OP a ", fecha), Color.Red, false, currentFont);
+                        AppendText(rtb, string.Format("{0}             *** Has quitado @/OP a ", time), Color.Red, false, currentFont);
                         AppendText(rtb, string.Format("[-o {0}] ", string.Join(", ", opedUsers)) + "\r\n", Color.Red, true, currentFont);
                     }
                     else if (string.Equals(lastDeopped, me, StringComparison.OrdinalIgnoreCase))
                     {
-                        AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", fecha), Color.Black, false, null, false, TabControl1);
+                        AppendText(StatusTextBox, string.Format("{0}{1} - ", "\r\n", time), Color.Black, false, null, false, TabControl1);
                         AppendText(StatusTextBox, op, Color.Black, true, null, false, TabControl1);
                         AppendText(StatusTextBox, " te ha quitado [@/OP] 🎖️" + " en ", Color.Black, false, null, false, TabControl1);
                         AppendText(StatusTextBox, channel + "\r\n", Color.Black, true, null, false, TabControl1);
-                        AppendText(rtb, string.Format("{0}             *** ", fecha), Color.Red, false, currentFont);
+                        AppendText(rtb, string.Format("{0}             *** ", time), Color.Red, false, currentFont);
                         AppendText(rtb, string.Format("{0}", op), Color.Red, true, currentFont);
                         AppendText(rtb, " te ha quitado @/OP ", Color.Red, false, currentFont);
                         AppendText(rtb, "[-o " + lastDeopped + "] " + "\r\n", Color.Red, true, currentFont);
@@ -680,7 +680,7 @@ namespace Mini_CalreRel
                     {
                         if (CheckBox3.Checked == true)
                         {
-                            AppendText(rtb, string.Format("{0}             *** ", fecha), Color.Red, false, currentFont);
+                            AppendText(rtb, string.Format("{0}             *** ", time), Color.Red, false, currentFont);
                             AppendText(rtb, string.Format("{0}", op), Color.Red, true, currentFont);
                             AppendText(rtb, " ha quitado @/OP a ", Color.Red, false, currentFont);
                             AppendText(rtb, string.Format("[-o {0}] ", string.Join(", ", opedUsers)) + "\r\n", Color.Red, true, currentFont);
