@@ -267,7 +267,7 @@ namespace Mini_CalreRel
         {
 
             // Cargar los eventos
-            this.Load += IRCColorSelector_Load;
+            this.Load += frmTxtColor_Load;
             this.FormClosing += frmTxtColor_FormClosing;
 
             // -1 comes first as "no colour"; the theme codes are appended separately in the load
@@ -418,7 +418,7 @@ namespace Mini_CalreRel
         private privado privForm;
         private Form _callerForm;
 
-        private void IRCColorSelector_Load(object sender, EventArgs e)
+        private void frmTxtColor_Load(object sender, EventArgs e)
         {
             // The fonts set here replace the designer fonts at load time, so changing the checkbox
             // font in the designer has no visible effect.

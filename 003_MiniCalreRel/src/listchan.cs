@@ -15,20 +15,20 @@ namespace Mini_CalreRel {
         /// throws during the sort.
         /// </summary>
         public int Compare(object x, object y) {
-            string c = ((System.Windows.Forms.ListViewItem)x).SubItems[this.col].Text;
-            string e = ((System.Windows.Forms.ListViewItem)y).SubItems[this.col].Text;
-            int f;
+            string textX = ((System.Windows.Forms.ListViewItem)x).SubItems[this.col].Text;
+            string textY = ((System.Windows.Forms.ListViewItem)y).SubItems[this.col].Text;
+            int result;
             if (this.col == 1) {
-                f = int.Parse(c).CompareTo(int.Parse(e));
+                result = int.Parse(textX).CompareTo(int.Parse(textY));
             }
             else {
-                f = string.Compare(c, e);
+                result = string.Compare(textX, textY);
             }
             // Any order other than Ascending reverses the result.
             if (this.order != System.Windows.Forms.SortOrder.Ascending) {
-                return checked(-f);
+                return checked(-result);
             }
-            return f;
+            return result;
         }
 
         public listchan() : base() {
@@ -160,13 +160,13 @@ namespace Mini_CalreRel {
                 int count = this.ListView1.Items.Count - 1;
                 // With an empty list, count is -1 and the loop never runs.
                 while (i <= count) {
-                    int num2 = checked(index + i) % this.ListView1.Items.Count;
+                    int itemIndex = checked(index + i) % this.ListView1.Items.Count;
                     // The leading '#' is ignored, so "#ayuda" matches the A key.
-                    bool result = this.ListView1.Items[num2].Text.TrimStart('#').ToLower().StartsWith(Conversions.ToString(this.pressedKey));
+                    bool result = this.ListView1.Items[itemIndex].Text.TrimStart('#').ToLower().StartsWith(Conversions.ToString(this.pressedKey));
                     if (result) {
-                        this.ListView1.Items[num2].Selected = true;
-                        this.ListView1.Items[num2].EnsureVisible();
-                        this.lastSearchIndex = num2;
+                        this.ListView1.Items[itemIndex].Selected = true;
+                        this.ListView1.Items[itemIndex].EnsureVisible();
+                        this.lastSearchIndex = itemIndex;
                         break;
                     }
                     i = checked(i + 1);
