@@ -11,7 +11,7 @@ namespace Mini_CalreRel
     public partial class Form1 : Form
     {
         // Culture of the system, used to lower-case nicks for the published actions
-        private readonly CultureInfo msSystem = CultureInfo.InstalledUICulture;
+        private readonly CultureInfo uiCulture = CultureInfo.InstalledUICulture;
 
         // Bans set from the nick list, keyed by the nick as it was selected
         private Dictionary<string, BanData> bannedInfo = new Dictionary<string, BanData>(StringComparer.OrdinalIgnoreCase);

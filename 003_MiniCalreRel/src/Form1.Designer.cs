@@ -749,7 +749,7 @@ namespace Mini_CalreRel
                     }
 
                     // Verificar si el texto subrayado corresponde a un nick en la channelListBox
-                    if (IsCursorOnNick(index, richTextBox) || Enumerable.Cast<string>((IEnumerable)currentListBox.Items).Any((p => NickWhiteUnderline(p) == clickedNick)))
+                    if (IsCursorOnNick(index, richTextBox) || Enumerable.Cast<string>((IEnumerable)currentListBox.Items).Any((p => NickSinPrefijo(p) == clickedNick)))
                     {
                         if (!isoutN)
                         {

@@ -143,7 +143,7 @@ namespace Mini_CalreRel
 
                     if (string.Compare(nick, strNick, true) != 0)
                     {
-                        GetListBoxUsers(e.Data.Channel, new string[] { e.Data.Nick.ToString() });
+                        AddUsersToListBox(e.Data.Channel, new string[] { e.Data.Nick.ToString() });
                     }
 
                     if (CheckBox1.Checked)

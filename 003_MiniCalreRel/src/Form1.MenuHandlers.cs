@@ -255,7 +255,7 @@ namespace Mini_CalreRel
             {
                 var rtb = (RichTextBox)sender;
                 int index = rtb.GetCharIndexFromPosition(e.Location);
-                var clickedLink = IsCursorOnChannelLink(index, rtb);
+                var clickedLink = GetChannelLinkAt(index, rtb);
                 if (!string.IsNullOrEmpty(clickedLink))
                 {
                     // Preconditions: channelTopics and channelTextBoxes must already hold the
@@ -777,7 +777,7 @@ namespace Mini_CalreRel
 
                     foreach (var nick2 in userNicks)
                     {
-                        PublicarActuacion(nick.ToLower(msSystem), nick2, "Ta' baneao'", canal);
+                        PublicarActuacion(nick.ToLower(uiCulture), nick2, "Ta' baneao'", canal);
                         SiRegUserEnListaCerFull(nick2);
                     }
 
@@ -803,7 +803,7 @@ namespace Mini_CalreRel
                     string userNick = LimpiarPrefijos(item.ToString());
                     selectedUsers.Add(userNick);
                     SiRegUserEnListaCer(userNick);
-                    PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da OP en " + canal, canal);
+                    PublicarActuacion(nick.ToLower(uiCulture), nick2, "Te da OP en " + canal, canal);
                 }
                 DarOpSeleccionados(sender, e);
 
@@ -841,7 +841,7 @@ namespace Mini_CalreRel
                     string userNick = LimpiarPrefijos(item.ToString());
                     selectedUsers.Add(userNick);
                     SiRegUserEnLista(userNick);
-                    PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita OP en " + canal, canal);
+                    PublicarActuacion(nick.ToLower(uiCulture), nick2, "Quita OP en " + canal, canal);
                 }
                 QuitarOpSeleccionados(sender, e);
 
@@ -870,7 +870,7 @@ namespace Mini_CalreRel
                     string userNick = LimpiarPrefijos(item.ToString());
                     selectedUsers.Add(userNick);
                     SiRegUserEnLista(userNick);
-                    PublicarActuacion(nick.ToLower(msSystem), nick2, "Te da voz en " + canal, canal);
+                    PublicarActuacion(nick.ToLower(uiCulture), nick2, "Te da voz en " + canal, canal);
                 }
                 DarVozSeleccionados(sender, e);
 
@@ -899,7 +899,7 @@ namespace Mini_CalreRel
                     string userNick = LimpiarPrefijos(item.ToString());
                     selectedUsers.Add(userNick);
                     SiRegUserEnListaCer(userNick);
-                    PublicarActuacion(nick.ToLower(msSystem), nick2, "Quita voz en " + canal, canal);
+                    PublicarActuacion(nick.ToLower(uiCulture), nick2, "Quita voz en " + canal, canal);
                 }
                 QuitarVozSeleccionados(sender, e);
 
@@ -951,7 +951,7 @@ namespace Mini_CalreRel
                     List<string> userNicks = GetAllUserNicks(userNick);
                     foreach (var nick2 in userNicks)
                     {
-                        PublicarActuacion(nick.ToLower(msSystem), nick2, "Ta' fuera,fuera!", canal);
+                        PublicarActuacion(nick.ToLower(uiCulture), nick2, "Ta' fuera,fuera!", canal);
                     }
                 }
             }
@@ -1023,7 +1023,7 @@ namespace Mini_CalreRel
 
                     foreach (var nick2 in userNicks)
                     {
-                        PublicarActuacion(nick.ToLower(msSystem), nick2, "Ta' baneao' y expulsao'", canal);
+                        PublicarActuacion(nick.ToLower(uiCulture), nick2, "Ta' baneao' y expulsao'", canal);
                         SiRegUserEnListaCerFull(nick2);
                     }
                 }

@@ -431,7 +431,7 @@ namespace Mini_CalreRel
             listBox.TopIndex = topIndex;
         }
 
-        private void GetListBoxUsers(string channel, string[] users)
+        private void AddUsersToListBox(string channel, string[] users)
         {
             if (channelListBoxes.TryGetValue(channel, out ListBox foundListBox))
             {
@@ -576,7 +576,7 @@ namespace Mini_CalreRel
 
             if (!string.IsNullOrEmpty(channel) && channelListBoxes.ContainsKey(channel))
             {
-                GetListBoxUsers(channel, e.RawUserList);
+                AddUsersToListBox(channel, e.RawUserList);
             }
 
             // Garantizar que existe el conjunto para el canal

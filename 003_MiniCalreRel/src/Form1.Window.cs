@@ -88,7 +88,7 @@ namespace Mini_CalreRel
         /// are no longer in it (a kick leaves the window open): the name links back into it. Any
         /// other #channel, as in Estado, is joined by the click itself (HandleMouseUp): null then.
         /// </summary>
-        private string IsCursorOnChannelLink(int charIndex, RichTextBox richTextBox)
+        private string GetChannelLinkAt(int charIndex, RichTextBox richTextBox)
         {
             if (!IsCursorOnChan(charIndex, richTextBox))
             {
@@ -184,7 +184,7 @@ namespace Mini_CalreRel
             }
             await Task.Delay(20);
             ListBox listBox = channelListBoxes[GetActiveChannel()];
-            int index = listBox.Items.Cast<object>().ToList().FindIndex(item => string.Equals(NickWhiteUnderline(item.ToString()), nick, StringComparison.OrdinalIgnoreCase));
+            int index = listBox.Items.Cast<object>().ToList().FindIndex(item => string.Equals(NickSinPrefijo(item.ToString()), nick, StringComparison.OrdinalIgnoreCase));
             listBox.ClearSelected();
             if (index >= 0)
             {
@@ -198,7 +198,7 @@ namespace Mini_CalreRel
         /// <summary>
         /// A nick list entry as the nick reads in the text: without its @, + or % prefix.
         /// </summary>
-        private string NickWhiteUnderline(string listNick)
+        private string NickSinPrefijo(string listNick)
         {
             return LimpiarPrefijos(listNick);
         }
