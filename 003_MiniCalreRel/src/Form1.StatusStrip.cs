@@ -28,17 +28,17 @@ namespace Mini_CalreRel
 				// The old control is unhooked before the new one is hooked. Otherwise a replaced
 				// item would keep firing the handler, and setting the same item twice would not
 				// double it.
-				EventHandler value2 = EnviarMenssageToolStripMenuItem_Click;
+				EventHandler handler = EnviarMenssageToolStripMenuItem_Click;
 				ToolStripMenuItem enviarMenssageToolStripMenuItem = _EnviarMenssageToolStripMenuItem;
 				if (enviarMenssageToolStripMenuItem != null)
 				{
-					enviarMenssageToolStripMenuItem.Click -= value2;
+					enviarMenssageToolStripMenuItem.Click -= handler;
 				}
 				_EnviarMenssageToolStripMenuItem = value;
 				enviarMenssageToolStripMenuItem = _EnviarMenssageToolStripMenuItem;
 				if (enviarMenssageToolStripMenuItem != null)
 				{
-					enviarMenssageToolStripMenuItem.Click += value2;
+					enviarMenssageToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -67,20 +67,20 @@ namespace Mini_CalreRel
 			{
 				// Both handlers move together, so the text box never has key handling without
 				// mouse handling.
-				KeyEventHandler value2 = TextBox1_KeyDown;
-				MouseEventHandler value3 = TextBox1_MouseDown;
+				KeyEventHandler handler = TextBox1_KeyDown;
+				MouseEventHandler mouseHandler = TextBox1_MouseDown;
 				TextBox textBox = _TextBox1;
 				if (textBox != null)
 				{
-					textBox.KeyDown -= value2;
-					textBox.MouseDown -= value3;
+					textBox.KeyDown -= handler;
+					textBox.MouseDown -= mouseHandler;
 				}
 				_TextBox1 = value;
 				textBox = _TextBox1;
 				if (textBox != null)
 				{
-					textBox.KeyDown += value2;
-					textBox.MouseDown += value3;
+					textBox.KeyDown += handler;
+					textBox.MouseDown += mouseHandler;
 				}
 			}
 		}
@@ -94,17 +94,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = QuitarOPToolStripMenuItem_Click;
+				EventHandler handler = QuitarOPToolStripMenuItem_Click;
 				ToolStripMenuItem quitarOPToolStripMenuItem = _QuitarOPToolStripMenuItem;
 				if (quitarOPToolStripMenuItem != null)
 				{
-					quitarOPToolStripMenuItem.Click -= value2;
+					quitarOPToolStripMenuItem.Click -= handler;
 				}
 				_QuitarOPToolStripMenuItem = value;
 				quitarOPToolStripMenuItem = _QuitarOPToolStripMenuItem;
 				if (quitarOPToolStripMenuItem != null)
 				{
-					quitarOPToolStripMenuItem.Click += value2;
+					quitarOPToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -118,17 +118,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = DarVOZVToolStripMenuItem_Click;
+				EventHandler handler = DarVOZVToolStripMenuItem_Click;
 				ToolStripMenuItem darVOZVToolStripMenuItem = _DarVOZVToolStripMenuItem;
 				if (darVOZVToolStripMenuItem != null)
 				{
-					darVOZVToolStripMenuItem.Click -= value2;
+					darVOZVToolStripMenuItem.Click -= handler;
 				}
 				_DarVOZVToolStripMenuItem = value;
 				darVOZVToolStripMenuItem = _DarVOZVToolStripMenuItem;
 				if (darVOZVToolStripMenuItem != null)
 				{
-					darVOZVToolStripMenuItem.Click += value2;
+					darVOZVToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -168,17 +168,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = AbrirSALAToolStripMenuItem1_Click;
+				EventHandler handler = AbrirSALAToolStripMenuItem1_Click;
 				ToolStripMenuItem abrirSALAToolStripMenuItem = _AbrirSALAToolStripMenuItem1;
 				if (abrirSALAToolStripMenuItem != null)
 				{
-					abrirSALAToolStripMenuItem.Click -= value2;
+					abrirSALAToolStripMenuItem.Click -= handler;
 				}
 				_AbrirSALAToolStripMenuItem1 = value;
 				abrirSALAToolStripMenuItem = _AbrirSALAToolStripMenuItem1;
 				if (abrirSALAToolStripMenuItem != null)
 				{
-					abrirSALAToolStripMenuItem.Click += value2;
+					abrirSALAToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -205,17 +205,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = CambiarNickToolStripMenuItem_Click;
+				EventHandler handler = CambiarNickToolStripMenuItem_Click;
 				ToolStripMenuItem cambiarNickToolStripMenuItem = _CambiarNickToolStripMenuItem;
 				if (cambiarNickToolStripMenuItem != null)
 				{
-					cambiarNickToolStripMenuItem.Click -= value2;
+					cambiarNickToolStripMenuItem.Click -= handler;
 				}
 				_CambiarNickToolStripMenuItem = value;
 				cambiarNickToolStripMenuItem = _CambiarNickToolStripMenuItem;
 				if (cambiarNickToolStripMenuItem != null)
 				{
-					cambiarNickToolStripMenuItem.Click += value2;
+					cambiarNickToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -242,17 +242,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ListaCanalesToolStripMenuItem_Click;
+				EventHandler handler = ListaCanalesToolStripMenuItem_Click;
 				ToolStripMenuItem listaCanalesToolStripMenuItem = _ListaCanalesToolStripMenuItem;
 				if (listaCanalesToolStripMenuItem != null)
 				{
-					listaCanalesToolStripMenuItem.Click -= value2;
+					listaCanalesToolStripMenuItem.Click -= handler;
 				}
 				_ListaCanalesToolStripMenuItem = value;
 				listaCanalesToolStripMenuItem = _ListaCanalesToolStripMenuItem;
 				if (listaCanalesToolStripMenuItem != null)
 				{
-					listaCanalesToolStripMenuItem.Click += value2;
+					listaCanalesToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -279,17 +279,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = BloquearPrivadosToolStripMenuItem_Click;
+				EventHandler handler = BloquearPrivadosToolStripMenuItem_Click;
 				ToolStripMenuItem bloquearPrivadosToolStripMenuItem = _BloquearPrivadosToolStripMenuItem;
 				if (bloquearPrivadosToolStripMenuItem != null)
 				{
-					bloquearPrivadosToolStripMenuItem.Click -= value2;
+					bloquearPrivadosToolStripMenuItem.Click -= handler;
 				}
 				_BloquearPrivadosToolStripMenuItem = value;
 				bloquearPrivadosToolStripMenuItem = _BloquearPrivadosToolStripMenuItem;
 				if (bloquearPrivadosToolStripMenuItem != null)
 				{
-					bloquearPrivadosToolStripMenuItem.Click += value2;
+					bloquearPrivadosToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -303,17 +303,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = InfoNickToolStripMenuItem_Click;
+				EventHandler handler = InfoNickToolStripMenuItem_Click;
 				ToolStripMenuItem infoNickToolStripMenuItem = _InfoNickToolStripMenuItem;
 				if (infoNickToolStripMenuItem != null)
 				{
-					infoNickToolStripMenuItem.Click -= value2;
+					infoNickToolStripMenuItem.Click -= handler;
 				}
 				_InfoNickToolStripMenuItem = value;
 				infoNickToolStripMenuItem = _InfoNickToolStripMenuItem;
 				if (infoNickToolStripMenuItem != null)
 				{
-					infoNickToolStripMenuItem.Click += value2;
+					infoNickToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -327,17 +327,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = ConsultarCanalToolStripMenuItem_Click;
+				EventHandler handler = ConsultarCanalToolStripMenuItem_Click;
 				ToolStripMenuItem consultarCanalToolStripMenuItem = _ConsultarCanalToolStripMenuItem;
 				if (consultarCanalToolStripMenuItem != null)
 				{
-					consultarCanalToolStripMenuItem.Click -= value2;
+					consultarCanalToolStripMenuItem.Click -= handler;
 				}
 				_ConsultarCanalToolStripMenuItem = value;
 				consultarCanalToolStripMenuItem = _ConsultarCanalToolStripMenuItem;
 				if (consultarCanalToolStripMenuItem != null)
 				{
-					consultarCanalToolStripMenuItem.Click += value2;
+					consultarCanalToolStripMenuItem.Click += handler;
 				}
 			}
 		}
@@ -364,17 +364,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = NoMolestarONToolStripMenuItem_Click;
+				EventHandler handler = NoMolestarONToolStripMenuItem_Click;
 				ToolStripMenuItem noMolestarONToolStripMenuItem = _NoMolestarONToolStripMenuItem;
 				if (noMolestarONToolStripMenuItem != null)
 				{
-					noMolestarONToolStripMenuItem.Click -= value2;
+					noMolestarONToolStripMenuItem.Click -= handler;
 				}
 				_NoMolestarONToolStripMenuItem = value;
 				noMolestarONToolStripMenuItem = _NoMolestarONToolStripMenuItem;
 				if (noMolestarONToolStripMenuItem != null)
 				{
-					noMolestarONToolStripMenuItem.Click += value2;
+					noMolestarONToolStripMenuItem.Click += handler;
 				}
 			}
 		}

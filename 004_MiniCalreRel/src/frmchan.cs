@@ -50,17 +50,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				KeyEventHandler value2 = new KeyEventHandler(this.TextBox1_KeyDown);
+				KeyEventHandler handler = new KeyEventHandler(this.TextBox1_KeyDown);
 				TextBox textBox = this._TextBox1;
 				if (textBox != null)
 				{
-					textBox.KeyDown -= value2;
+					textBox.KeyDown -= handler;
 				}
 				this._TextBox1 = value;
 				textBox = this._TextBox1;
 				if (textBox != null)
 				{
-					textBox.KeyDown += value2;
+					textBox.KeyDown += handler;
 				}
 			}
 		}
@@ -74,17 +74,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.Button1_Click);
+				EventHandler handler = new EventHandler(this.Button1_Click);
 				Button button = this._Button1;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				this._Button1 = value;
 				button = this._Button1;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}
@@ -98,17 +98,17 @@ namespace Mini_CalreRel
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
-				EventHandler value2 = new EventHandler(this.Button2_Click);
+				EventHandler handler = new EventHandler(this.Button2_Click);
 				Button button = this._Button2;
 				if (button != null)
 				{
-					button.Click -= value2;
+					button.Click -= handler;
 				}
 				this._Button2 = value;
 				button = this._Button2;
 				if (button != null)
 				{
-					button.Click += value2;
+					button.Click += handler;
 				}
 			}
 		}
