@@ -24,13 +24,13 @@ namespace Mini_CalreRel
 
             string nickname = irc.Nickname;
             Color myColor = System.Drawing.Color.FromArgb(255, 119, 255, 51);
-            string Channel = e.Data.Channel;
-            string estado = e.Who;
+            string channel = e.Data.Channel;
+            string setterNick = e.Who;
             string timestamp = DateTime.Now.ToString("HH:mm");
             string timestamp2 = DateTime.Now.ToString("HH:mm:ss");
-            string comando = e.Data.RawMessage;
+            string rawLine = e.Data.RawMessage;
 
-            string messageKey = string.Format("{0} | {1}", comando, timestamp2);
+            string messageKey = string.Format("{0} | {1}", rawLine, timestamp2);
 
             if (processedMessages.Contains(messageKey))
             {
@@ -41,14 +41,14 @@ namespace Mini_CalreRel
             // Si no existe, lo agregamos
             processedMessages.Add(messageKey);
 
-            if (string.IsNullOrEmpty(estado))
-                estado = "IRC-Hispano";
+            if (string.IsNullOrEmpty(setterNick))
+                setterNick = "IRC-Hispano";
 
-            string[] parts = comando.Split(' ');
+            string[] parts = rawLine.Split(' ');
 
             List<string> receiverNicks = new List<string>();
             object receiverNick = null;
-            BufferedListBox channelUsers = (BufferedListBox)channelListBoxes[Channel];
+            BufferedListBox channelUsers = (BufferedListBox)channelListBoxes[channel];
 
             // Buscar la posición de "+v" en los parámetros del mensaje
             int vIndex = Array.FindIndex(parts, p => p.StartsWith("+v"));
@@ -98,11 +98,11 @@ namespace Mini_CalreRel
             foreach (var nick in receiverNicks)
                 updatedReceivers[nick] = "+";
 
-            if (channelRichTextBoxes.ContainsKey(Channel))
+            if (channelRichTextBoxes.ContainsKey(channel))
             {
-                BufferedRichTextBox richTextBox = channelRichTextBoxes[Channel];
+                BufferedRichTextBox richTextBox = channelRichTextBoxes[channel];
 
-                if (string.Compare(estado, nickname, true) == 0)
+                if (string.Compare(setterNick, nickname, true) == 0)
                 {
                     modeon = true;
                     AppendText(richTextBox, $"{timestamp}", Color.ForestGreen, false, currentFont);
@@ -112,12 +112,12 @@ namespace Mini_CalreRel
                 else if (Operators.ConditionalCompareObjectEqual(receiverNick, nickname, true))
                 {
                     AppendText(StatusTextBox, $"{Constants.vbCrLf}{timestamp} - ", Color.Black, false, null, false, TabControl1);
-                    AppendText(StatusTextBox, estado, Color.Black, true, null, false, TabControl1);
+                    AppendText(StatusTextBox, setterNick, Color.Black, true, null, false, TabControl1);
                     AppendText(StatusTextBox, $" te ha dado [+/VOZ] 📣 en ", Color.Black, false, null, false, TabControl1);
-                    AppendText(StatusTextBox, Channel + "\r\n", Color.Black, true, null, false, TabControl1);
+                    AppendText(StatusTextBox, channel + "\r\n", Color.Black, true, null, false, TabControl1);
 
                     AppendText(richTextBox, $"{timestamp}             *** ", Color.ForestGreen, false, currentFont);
-                    AppendText(richTextBox, $"{estado}", Color.ForestGreen, true, currentFont);
+                    AppendText(richTextBox, $"{setterNick}", Color.ForestGreen, true, currentFont);
                     AppendText(richTextBox, $" te ha dado +/VOZ ", Color.ForestGreen, false, currentFont);
                     AppendText(richTextBox, $"{Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("[+v ", receiverNick), "] "), "\r\n")}", Color.ForestGreen, true, currentFont);
                     channelUsers.Items.Remove(RuntimeHelpers.GetObjectValue(receiverNick));
@@ -125,14 +125,14 @@ namespace Mini_CalreRel
                 else if (CheckBox3.Checked)
                 {
                     AppendText(richTextBox, $"{timestamp}             *** ", Color.ForestGreen, false, currentFont);
-                    AppendText(richTextBox, $"{estado}", Color.ForestGreen, true, currentFont);
+                    AppendText(richTextBox, $"{setterNick}", Color.ForestGreen, true, currentFont);
                     AppendText(richTextBox, $" ha dado +/VOZ a ", Color.ForestGreen, false, currentFont);
                     AppendText(richTextBox, $"[+v {string.Join(", ", receiverNicks)}] " + "\r\n", Color.ForestGreen, true, currentFont);
                 }
             }
 
             joinname = false;
-            irc.RfcNames(Channel);
+            irc.RfcNames(channel);
 
         }
         private void OnDEVoice(object sender, DevoiceEventArgs e)
@@ -145,13 +145,13 @@ namespace Mini_CalreRel
 
             string nickname = irc.Nickname;
             Color myColor = System.Drawing.Color.FromArgb(255, 119, 255, 51);
-            string Channel = e.Data.Channel;
-            string estado = e.Who;
+            string channel = e.Data.Channel;
+            string setterNick = e.Who;
             string timestamp = DateTime.Now.ToString("HH:mm");
             string timestamp2 = DateTime.Now.ToString("HH:mm:ss");
-            string comando = e.Data.RawMessage;
+            string rawLine = e.Data.RawMessage;
 
-            string messageKey = string.Format("{0} | {1}", comando, timestamp2);
+            string messageKey = string.Format("{0} | {1}", rawLine, timestamp2);
 
             if (processedMessages.Contains(messageKey))
             {
@@ -162,14 +162,14 @@ namespace Mini_CalreRel
             // Si no existe, lo agregamos
             processedMessages.Add(messageKey);
 
-            if (string.IsNullOrEmpty(estado))
-                estado = "IRC-Hispano";
+            if (string.IsNullOrEmpty(setterNick))
+                setterNick = "IRC-Hispano";
 
-            string[] parts = comando.Split(' ');
+            string[] parts = rawLine.Split(' ');
 
             List<string> receiverNicks = new List<string>();
             object receiverNick = null;
-            BufferedListBox channelUsers = (BufferedListBox)channelListBoxes[Channel];
+            BufferedListBox channelUsers = (BufferedListBox)channelListBoxes[channel];
             // Buscar la posición de "-v"
             int vIndex = Array.FindIndex(parts, p => p.StartsWith("-v"));
             if (vIndex > -1)
@@ -202,11 +202,11 @@ namespace Mini_CalreRel
             foreach (var nick in receiverNicks)
                 updatedReceivers[nick] = "";
 
-            if (channelRichTextBoxes.ContainsKey(Channel))
+            if (channelRichTextBoxes.ContainsKey(channel))
             {
-                BufferedRichTextBox richTextBox = channelRichTextBoxes[Channel];
+                BufferedRichTextBox richTextBox = channelRichTextBoxes[channel];
 
-                if (string.Compare(estado, nickname, true) == 0)
+                if (string.Compare(setterNick, nickname, true) == 0)
                 {
                     modeon = true;
                     AppendText(richTextBox, $"{timestamp}             *** Has quitado +/VOZ a ", Color.Red, false, currentFont);
@@ -215,12 +215,12 @@ namespace Mini_CalreRel
                 else if (Operators.ConditionalCompareObjectEqual(receiverNick, nickname, true))
                 {
                     AppendText(StatusTextBox, $"{Constants.vbCrLf}{timestamp} - ", Color.Black, false, null, false, TabControl1);
-                    AppendText(StatusTextBox, estado, Color.Black, true, null, false, TabControl1);
+                    AppendText(StatusTextBox, setterNick, Color.Black, true, null, false, TabControl1);
                     AppendText(StatusTextBox, $" te ha quitado [+/VOZ] 📣 en ", Color.Black, false, null, false, TabControl1);
-                    AppendText(StatusTextBox, Channel + "\r\n", Color.Black, true, null, false, TabControl1);
+                    AppendText(StatusTextBox, channel + "\r\n", Color.Black, true, null, false, TabControl1);
 
                     AppendText(richTextBox, $"{timestamp}             *** ", Color.Red, false, currentFont);
-                    AppendText(richTextBox, $"{estado}", Color.Red, true, currentFont);
+                    AppendText(richTextBox, $"{setterNick}", Color.Red, true, currentFont);
                     AppendText(richTextBox, $" te ha quitado +/VOZ ", Color.Red, false, currentFont);
                     AppendText(richTextBox, $"{Operators.ConcatenateObject(Operators.ConcatenateObject(Operators.ConcatenateObject("[-v ", receiverNick), "] "), "\r\n")}", Color.Red, true, currentFont);
                     channelUsers.Items.Remove(Operators.ConcatenateObject(Operators.ConcatenateObject("", "+"), receiverNick));
@@ -228,14 +228,14 @@ namespace Mini_CalreRel
                 else if (CheckBox3.Checked)
                 {
                     AppendText(richTextBox, $"{timestamp}             *** ", Color.Red, false, currentFont);
-                    AppendText(richTextBox, $"{estado}", Color.Red, true, currentFont);
+                    AppendText(richTextBox, $"{setterNick}", Color.Red, true, currentFont);
                     AppendText(richTextBox, $" ha quitado +/VOZ a ", Color.Red, false, currentFont);
                     AppendText(richTextBox, $"[-v {string.Join(", ", receiverNicks)}] " + "\r\n", Color.Red, true, currentFont);
                 }
             }
 
             joinname = false;
-            irc.RfcNames(Channel);
+            irc.RfcNames(channel);
 
         }
 

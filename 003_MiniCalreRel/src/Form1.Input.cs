@@ -151,7 +151,7 @@ namespace Mini_CalreRel
             string timestamp = now.ToString("HH:mm");
             // Lowercased only for matching commands. Payloads are cut from the original input so
             // their case is kept, at offsets equal to the matched prefix length.
-            string invalue = input.ToLowerInvariant();
+            string lowerInput = input.ToLowerInvariant();
             bool addToHistory = true;
             // /clear, /clearall and /me are only recognised when the active channel has a text
             // box. Otherwise the input falls to the later branches.
@@ -160,7 +160,7 @@ namespace Mini_CalreRel
                 RichTextBox richTextBox = channelRichTextBoxes[activeChannel];
                 if (richTextBox != null)
                 {
-                    if (Operators.CompareString(invalue, "/clear", true) == 0)
+                    if (Operators.CompareString(lowerInput, "/clear", true) == 0)
                     {
                         richTextBox.Clear();
                         // Returning here also skips the history block at the end. The flag is set
@@ -168,7 +168,7 @@ namespace Mini_CalreRel
                         addToHistory = false;
                         return;
                     }
-                    if (Operators.CompareString(invalue, "/clearall", true) == 0)
+                    if (Operators.CompareString(lowerInput, "/clearall", true) == 0)
                     {
                         foreach (KeyValuePair<string, BufferedRichTextBox> entry in channelRichTextBoxes)
                         {
@@ -177,7 +177,7 @@ namespace Mini_CalreRel
                         addToHistory = false;
                         return;
                     }
-                    if (invalue.StartsWith("/me"))
+                    if (lowerInput.StartsWith("/me"))
                     {
                         string actionText = input.Substring(3).Trim();
                         if (string.IsNullOrWhiteSpace(actionText))
@@ -195,7 +195,7 @@ namespace Mini_CalreRel
             // Branch order matters. "/msg ipvirtual" must be tested before the shorter "/msg"
             // prefixes are irrelevant to it, and the bare "/" branch must stay last because it
             // matches any slash command.
-            if (invalue.StartsWith("/amsg"))
+            if (lowerInput.StartsWith("/amsg"))
             {
                 string message = input.Substring(5).Trim();
                 if (string.IsNullOrWhiteSpace(message))
@@ -230,11 +230,11 @@ namespace Mini_CalreRel
                     TabControl1.SelectedIndex = 0;
                 }
             }
-            else if (invalue.StartsWith("/stopin"))
+            else if (lowerInput.StartsWith("/stopin"))
             {
                 stopInvites = true;
             }
-            else if (invalue.StartsWith("/j ") || invalue.StartsWith("/join "))
+            else if (lowerInput.StartsWith("/j ") || lowerInput.StartsWith("/join "))
             {
                 // Text after the first space, with leading '#' removed and added back below, so
                 // "/j foo" and "/j #foo" both give "#foo". Only the first word is kept.
@@ -272,7 +272,7 @@ namespace Mini_CalreRel
                     thread.Start();
                 }
             }
-            else if (invalue.StartsWith("/q ") || invalue.StartsWith("/query "))
+            else if (lowerInput.StartsWith("/q ") || lowerInput.StartsWith("/query "))
             {
                 string target = Enumerable.FirstOrDefault<string>(input.Substring(checked(input.IndexOf(' ') + 1)).Trim().Split(new char[]
                 {
@@ -290,7 +290,7 @@ namespace Mini_CalreRel
                     irc.RfcUserhost(target);
                 }
             }
-            else if (invalue.StartsWith("/msg ipvirtual"))
+            else if (lowerInput.StartsWith("/msg ipvirtual"))
             {
                 string[] splitInput = input.Split(new char[]
                 {
@@ -345,7 +345,7 @@ namespace Mini_CalreRel
                     return;
                 }
             }
-            else if (invalue.StartsWith("/msg nick"))
+            else if (lowerInput.StartsWith("/msg nick"))
             {
                 // 9 is the length of "/msg nick". The same offset is used for "/msg chan", "/msg
                 // creg" and "/msg memo", which all have that length.
@@ -364,7 +364,7 @@ namespace Mini_CalreRel
                     AppendText(StatusTextBox, "\r\n" + timestamp + " - ⚠️ [ERROR] Insuficientes parámetros para NiCK.\r\n", Color.Crimson, false, null, false, TabControl1, false);
                 }
             }
-            else if (invalue.StartsWith("/msg chan"))
+            else if (lowerInput.StartsWith("/msg chan"))
             {
                 string cmd2 = input.Substring(9).Trim();
                 if (!string.IsNullOrWhiteSpace(cmd2))
@@ -379,7 +379,7 @@ namespace Mini_CalreRel
                     AppendText(StatusTextBox, "\r\n" + timestamp + " - ⚠️ [ERROR] Insuficientes parámetros para CHaN.\r\n", Color.Crimson, false, null, false, TabControl1, false);
                 }
             }
-            else if (invalue.StartsWith("/msg creg"))
+            else if (lowerInput.StartsWith("/msg creg"))
             {
                 string cmd3 = input.Substring(9).Trim();
                 if (!string.IsNullOrWhiteSpace(cmd3))
@@ -394,7 +394,7 @@ namespace Mini_CalreRel
                     AppendText(StatusTextBox, "\r\n" + timestamp + " - ⚠️ [ERROR] Insuficientes parámetros para CReG.\r\n", Color.Crimson, false, null, false, TabControl1, false);
                 }
             }
-            else if (invalue.StartsWith("/msg memo"))
+            else if (lowerInput.StartsWith("/msg memo"))
             {
                 string cmd4 = input.Substring(9).Trim();
                 if (!string.IsNullOrWhiteSpace(cmd4))
@@ -409,7 +409,7 @@ namespace Mini_CalreRel
                     AppendText(StatusTextBox, "\r\n" + timestamp + " - ⚠️ [ERROR] Insuficientes parámetros para MeMO.\r\n", Color.Crimson, false, null, false, TabControl1, false);
                 }
             }
-            else if (invalue.StartsWith("/ns"))
+            else if (lowerInput.StartsWith("/ns"))
             {
                 // 3 is the length of "/ns" (and of "/cs" below). With empty text nothing is sent,
                 // but the input still goes to history.
@@ -420,7 +420,7 @@ namespace Mini_CalreRel
                     irc.WriteLine("PRIVMSG NickServ :" + cmd5);
                 }
             }
-            else if (invalue.StartsWith("/cs"))
+            else if (lowerInput.StartsWith("/cs"))
             {
                 string cmd6 = input.Substring(3).Trim();
                 if (!string.IsNullOrWhiteSpace(cmd6))

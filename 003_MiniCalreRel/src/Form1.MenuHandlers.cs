@@ -413,10 +413,10 @@ namespace Mini_CalreRel
                 foreach (var item in usersBox.SelectedItems)
                 {
                     // Suponiendo que cada item es el nick del usuario
-                    var o = item.ToString().TrimStart('+', '%', '@');
+                    var userNick = item.ToString().TrimStart('+', '%', '@');
                     // The user's own nick, compared without case, is never toggled. Prefixes +, %
                     // and @ are removed first, so "@Ana" and "Ana" match.
-                    if (Operators.ConditionalCompareObjectNotEqual(o, nick, true))
+                    if (Operators.ConditionalCompareObjectNotEqual(userNick, nick, true))
                     {
                         // 3) Asegurar que exista la lista de ignores para este "network"
                         if (!IgnoreLists.ContainsKey(Conversions.ToString(network)))
@@ -429,17 +429,17 @@ namespace Mini_CalreRel
 
                         // The toggle acts per selected item. With several selected, ignored ones
                         // are released and the rest become ignored in the same pass.
-                        if (Operators.ConditionalCompareObjectNotEqual(o, nick, true))
+                        if (Operators.ConditionalCompareObjectNotEqual(userNick, nick, true))
                         {
                             // 4) Aplicar o quitar ignore
-                            if (!IgnoreLists[Conversions.ToString(network)].Contains(Conversions.ToString(o)))
+                            if (!IgnoreLists[Conversions.ToString(network)].Contains(Conversions.ToString(userNick)))
                             {
                                 // Ignorar
-                                AddIgnore(server, Conversions.ToString(o));
+                                AddIgnore(server, Conversions.ToString(userNick));
                                 // Refrescar la lista de usuarios para que se pinte en rojo
                                 usersBox.Invalidate();
                                 AppendText(StatusTextBox, $"{"\r\n"}{nowHHmm} - 😈 Has añadido al usuario ", Color.Black, false, null, false, TabControl1, false);
-                                AppendText(StatusTextBox, o, Color.Black, true, null, false, TabControl1, false);
+                                AppendText(StatusTextBox, userNick, Color.Black, true, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, " a la ", Color.Black, false, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, "Lista de Ignores", Color.Black, true, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, ". Este usuario seguirá ignorado hasta que lo elimines de la lista manualmente.\r\n", Color.Black, false, null, false, TabControl1, false);
@@ -447,9 +447,9 @@ namespace Mini_CalreRel
                             else
                             {
                                 // Quitar ignore
-                                IgnoreLists[Conversions.ToString(network)].Remove(Conversions.ToString(o));
+                                IgnoreLists[Conversions.ToString(network)].Remove(Conversions.ToString(userNick));
                                 AppendText(StatusTextBox, $"{"\r\n"}{nowHHmm} - 😇 Has quitado al usuario ", Color.Black, false, null, false, TabControl1, false);
-                                AppendText(StatusTextBox, o, Color.Black, true, null, false, TabControl1, false);
+                                AppendText(StatusTextBox, userNick, Color.Black, true, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, " de la ", Color.Black, false, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, "Lista de Ignores.\r\n", Color.Black, true, null, false, TabControl1, false);
                             }

@@ -487,7 +487,7 @@ namespace Mini_CalreRel
 			this.stopwatch.Stop();
 			// Despite its name, this value is in seconds. For example, 1250 elapsed milliseconds
 			// become 1.250 and display as "01.250s".
-			double ms = (double)this.stopwatch.ElapsedMilliseconds / 1000.0;
+			double lagSeconds = (double)this.stopwatch.ElapsedMilliseconds / 1000.0;
 			// The stopwatch is reset so the next timed ping starts from zero instead of adding to
 			// this one.
 			this.stopwatch.Reset();
@@ -497,44 +497,44 @@ namespace Mini_CalreRel
 				return;
 			this.Invoke((MethodInvoker)(() =>
 			{
-				this.LabelLag.Text = ms.ToString("00.000s");
+				this.LabelLag.Text = lagSeconds.ToString("00.000s");
 				// These checks are not exclusive. Each later match overwrites the colour, so the
 				// highest threshold reached decides it. For example, 0.2 s leaves the red set at 0
 				// s, and 0.45 s ends orange.
-				if (ms == 0.0)
+				if (lagSeconds == 0.0)
 					this.LabelLag.ForeColor = Color.FromArgb(244, 67, 54);
-				if (ms >= 0.0)
+				if (lagSeconds >= 0.0)
 					this.LabelLag.ForeColor = Color.FromArgb(244, 67, 54);
-				if (ms >= 0.300 && ms <= 0.600)
+				if (lagSeconds >= 0.300 && lagSeconds <= 0.600)
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
-				if (ms >= 0.600 && ms <= 1.200)
+				if (lagSeconds >= 0.600 && lagSeconds <= 1.200)
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
-				if (ms >= 1.200 && ms <= 1.800)
+				if (lagSeconds >= 1.200 && lagSeconds <= 1.800)
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
-				if (ms >= 1.800)
+				if (lagSeconds >= 1.800)
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
-				if (ms >= 3.0)
+				if (lagSeconds >= 3.0)
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
 				// The 5, 10 and 20 second checks each send their own ping. For example, a lag of
 				// 25 s sends three pings in one pong.
-				if (ms >= 5.0)
+				if (lagSeconds >= 5.0)
 				{
 					this.irc.RfcPing(nick);
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
 				}
-				if (ms >= 10.0)
+				if (lagSeconds >= 10.0)
 				{
 					this.irc.RfcPing(nick);
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
 				}
-				if (ms >= 20.0)
+				if (lagSeconds >= 20.0)
 				{
 					this.irc.RfcPing(nick);
 					this.LabelLag.ForeColor = Color.FromArgb(255, 152, 0);
 				}
 				// At 60 s or more the client quits with a reason, drops the connection and closes
 				// the form. Because this runs inside Invoke, the form closes on the UI thread.
-				if (ms >= 60.0)
+				if (lagSeconds >= 60.0)
 				{
 					this.irc.RfcPing(nick);
 					this.irc.RfcQuit("Lag > 60s");
