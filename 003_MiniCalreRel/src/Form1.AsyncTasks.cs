@@ -18,13 +18,13 @@ namespace Mini_CalreRel
         private async Task UpdateChannelLevels()
         {
             await Task.Delay(1000);
-            int num2 = 0;
-            foreach (string text in irc.JoinedChannels)
+            int channelIndex = 0;
+            foreach (string channel in irc.JoinedChannels)
             {
-                CheckLvl(text);
+                CheckLvl(channel);
                 // The first nine channels are spaced 300 ms apart. Every later channel waits 600
                 // ms.
-                if (num2 < 9)
+                if (channelIndex < 9)
                 {
                     await Task.Delay(300);
                 }
@@ -32,7 +32,7 @@ namespace Mini_CalreRel
                 {
                     await Task.Delay(600);
                 }
-                num2 = checked(num2 + 1);
+                channelIndex = checked(channelIndex + 1);
             }
         }
 
@@ -204,14 +204,14 @@ namespace Mini_CalreRel
             List<string> list = Enumerable.ToList(Enumerable.Select<string, string>(Enumerable.Cast<string>(lb.SelectedItems), NickWithoutPrefix));
             usershosts.Clear();
             HashSet<string> bannedHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            int num3 = checked(list.Count - 1);
+            int lastIndex = checked(list.Count - 1);
             int step = maxOps;
             // Batches are maxOps users wide. For example, 7 selected users with maxOps 3 give
-            // batches starting at 0, 3 and 6, of sizes 3, 3 and 1. An empty selection makes num3
+            // batches starting at 0, 3 and 6, of sizes 3, 3 and 1. An empty selection makes lastIndex
             // -1, so no batch runs.
-            for (int item = 0; item <= num3; item = checked(item + step))
+            for (int batchStart = 0; batchStart <= lastIndex; batchStart = checked(batchStart + step))
             {
-                List<string> usersToProcess = Enumerable.ToList(Enumerable.Take(Enumerable.Skip<string>(list, item), maxOps));
+                List<string> usersToProcess = Enumerable.ToList(Enumerable.Take(Enumerable.Skip<string>(list, batchStart), maxOps));
                 // The counter and completion source are reset for each batch. The mode lines for
                 // that batch wait until this task completes.
                 whoisBatchCounter = usersToProcess.Count;
@@ -228,9 +228,9 @@ namespace Mini_CalreRel
                 // argument is " -ooo n1 n2 n3".
                 if (Enumerable.Any(selectedItems, (string x) => x.StartsWith("@")))
                 {
-                    string text = " -" + new string('o', usersToProcess.Count) + ' ';
-                    string text2 = string.Join(" ", usersToProcess);
-                    irc.RfcMode(channel, text + text2);
+                    string deopModes = " -" + new string('o', usersToProcess.Count) + ' ';
+                    string deopNicks = string.Join(" ", usersToProcess);
+                    irc.RfcMode(channel, deopModes + deopNicks);
                     await Task.Delay(50);
                 }
                 // usershosts is cleared only once, before the first batch, so it accumulates
@@ -244,9 +244,9 @@ namespace Mini_CalreRel
                         bannedHosts.Add(host);
                     }
                     // There is one 'b' per host. Two hosts give " +bb h1 h2".
-                    string text3 = " +" + new string('b', hosts.Count) + ' ';
-                    string text4 = string.Join(" ", hosts);
-                    irc.RfcMode(channel, text3 + text4);
+                    string banModes = " +" + new string('b', hosts.Count) + ' ';
+                    string banMasks = string.Join(" ", hosts);
+                    irc.RfcMode(channel, banModes + banMasks);
                     await Task.Delay(50);
                 }
             }
