@@ -50,9 +50,9 @@ namespace Mini_CalreRel
 
                 if (IsCursorOnNick(charIndex, richTextBox))
                 {
-                    var menuItems = ContextMenuStrip2.Items[1] as ToolStripMenuItem;
+                    var infoMenuItem = ContextMenuStrip2.Items[1] as ToolStripMenuItem;
                     ContextMenuStrip2.Items[0].Enabled = true;
-                    await HelpMenu(largeNick ?? string.Empty, menuItems);
+                    await HelpMenu(largeNick ?? string.Empty, infoMenuItem);
                     ContextMenuStrip2.Show(Cursor.Position);
                     return;
                 }
@@ -103,18 +103,18 @@ namespace Mini_CalreRel
                 return false;
             }
 
-            string text2 = text.Substring(start + 1, end - start - 1);
-            if (Operators.CompareString(text2, nick, true) == 0)
+            string bracketNick = text.Substring(start + 1, end - start - 1);
+            if (Operators.CompareString(bracketNick, nick, true) == 0)
             {
                 return false;
             }
 
-            string searchNick = text2.Substring(0, Math.Min(13, text2.Length));
+            string searchNick = bracketNick.Substring(0, Math.Min(13, bracketNick.Length));
             foreach (object user in listboxUsers.Items)
             {
                 string currentUser = Conversions.ToString(user).Trim('+', '@', '%');
-                string v3 = currentUser.Substring(0, Math.Min(12, currentUser.Length));
-                if (Operators.CompareString(searchNick, v3, true) == 0)
+                string userCut = currentUser.Substring(0, Math.Min(12, currentUser.Length));
+                if (Operators.CompareString(searchNick, userCut, true) == 0)
                 {
                     largeNick = currentUser;
                     return charIndex >= start && charIndex <= end;
@@ -168,8 +168,8 @@ namespace Mini_CalreRel
             }
 
             listBox.ContextMenuStrip = ContextMenuStrip2;
-            var  helpItem = (ToolStripMenuItem)listBox.ContextMenuStrip.Items[0];
-            if (helpItem.DropDown is ToolStripDropDownMenu dropDown)
+            var controlMenuItem = (ToolStripMenuItem)listBox.ContextMenuStrip.Items[0];
+            if (controlMenuItem.DropDown is ToolStripDropDownMenu dropDown)
             {
                 dropDown.ShowImageMargin = false;
             }
@@ -187,36 +187,36 @@ namespace Mini_CalreRel
                 {
                     listBox.ContextMenuStrip.Items[5].Enabled = imReg;
                     bool isChanOp = listBox.Items.Contains("@" + nick) | listBox.Items.Contains("@+" + nick);
-                    bool channelIngAcc = channelImAccs.ContainsKey(currentChannel) && channelImAccs[currentChannel];
+                    bool hasChannelAccess = channelImAccs.ContainsKey(currentChannel) && channelImAccs[currentChannel];
                     listBox.ContextMenuStrip.Items[0].Enabled = false;
-                    foreach (ToolStripItem item in helpItem.DropDownItems)
+                    foreach (ToolStripItem item in controlMenuItem.DropDownItems)
                     {
                         item.Enabled = false;
                     }
 
-                    int itemsCount = helpItem.DropDownItems.Count;
+                    int itemsCount = controlMenuItem.DropDownItems.Count;
                     if (isChanOp)
                     {
                         listBox.ContextMenuStrip.Items[0].Enabled = true;
                         int maxStart = Math.Min(3, itemsCount - 1);
                         for (int j = 0; j <= maxStart; j = checked(j + 1))
                         {
-                            helpItem.DropDownItems[j].Enabled = true;
+                            controlMenuItem.DropDownItems[j].Enabled = true;
                         }
 
                         int minStart = Math.Max(0, itemsCount - 4);
                         for (int j = itemsCount - 1; j >= minStart; j = checked(j + -1))
                         {
-                            helpItem.DropDownItems[j].Enabled = true;
+                            controlMenuItem.DropDownItems[j].Enabled = true;
                         }
                     }
-                    else if (channelIngAcc)
+                    else if (hasChannelAccess)
                     {
                         listBox.ContextMenuStrip.Items[0].Enabled = true;
                         int maxStart = Math.Min(3, itemsCount - 1);
                         for (int j = 0; j <= maxStart; j = checked(j + 1))
                         {
-                            helpItem.DropDownItems[j].Enabled = true;
+                            controlMenuItem.DropDownItems[j].Enabled = true;
                         }
                     }
 
@@ -408,10 +408,10 @@ namespace Mini_CalreRel
             typeTextBox.WordWrap = false;
             typeTextBox.Height = 31;
             typeTextBox.ScrollBars = ScrollBars.None;
-            var vmenu = new ContextMenuStrip();
-            vmenu.ShowImageMargin = false;
-            vmenu.Font = new Font("Sans Serif", 10.2f);
-            var contextMenuStrip = vmenu;
+            var inputMenu = new ContextMenuStrip();
+            inputMenu.ShowImageMargin = false;
+            inputMenu.Font = new Font("Sans Serif", 10.2f);
+            var contextMenuStrip = inputMenu;
             var copyItem = new ToolStripMenuItem("Copiar");
             var cutItem = new ToolStripMenuItem("Cortar");
             var pasteItem = new ToolStripMenuItem("Pegar");
