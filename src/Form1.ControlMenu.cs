@@ -44,11 +44,11 @@ namespace Mini_CalreRel
             else
             {
                 // Sacamos los usuarios en grupos de 6
-                for (int i = 0, loopTo = selectedUsers.Count - 1; i <= loopTo; i += 6)
+                for (int i = 0, loopTo = selectedUsers.Count - 1; i <= loopTo; i += maxOps)
                 {
                     // With 14 selected nicks the chunks are 6, 6 and 2. An empty selection never
                     // enters the loop, so nothing is sent.
-                    var chunk = selectedUsers.Skip(i).Take(6).ToList();
+                    var chunk = selectedUsers.Skip(i).Take(maxOps).ToList();
                     // One 'o' per nick keeps mode letters and nicks paired, so 3 nicks give " +ooo
                     // a b c".
                     string modeSymbol = " +" + new string('o', chunk.Count) + " ";
@@ -79,9 +79,9 @@ namespace Mini_CalreRel
             else
             {
                 // Sacamos los usuarios en grupos de 6
-                for (int i = 0, loopTo1 = selectedUsers.Count - 1; i <= loopTo1; i += 6)
+                for (int i = 0, loopTo1 = selectedUsers.Count - 1; i <= loopTo1; i += maxOps)
                 {
-                    var chunk = selectedUsers.Skip(i).Take(6).ToList();
+                    var chunk = selectedUsers.Skip(i).Take(maxOps).ToList();
                     // This uses the same pairing as the op case, so 2 nicks give " -oo a b".
                     string modeSymbol = " -" + new string('o', chunk.Count) + " ";
                     string nicks = string.Join(" ", chunk);
