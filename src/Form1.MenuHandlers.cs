@@ -432,10 +432,10 @@ namespace Mini_CalreRel
                         if (Operators.ConditionalCompareObjectNotEqual(userNick, nick, true))
                         {
                             // 4) Aplicar o quitar ignore
-                            if (!IgnoreLists[Conversions.ToString(network)].Contains(Conversions.ToString(userNick)))
+                            if (!IgnoreLists[Conversions.ToString(network)].Contains(userNick))
                             {
                                 // Ignorar
-                                AddIgnore(server, Conversions.ToString(userNick));
+                                AddIgnore(server, userNick);
                                 // Refrescar la lista de usuarios para que se pinte en rojo
                                 usersBox.Invalidate();
                                 AppendText(StatusTextBox, $"{"\r\n"}{nowHHmm} - 😈 Has añadido al usuario ", Color.Black, false, null, false, TabControl1, false);
@@ -447,7 +447,7 @@ namespace Mini_CalreRel
                             else
                             {
                                 // Quitar ignore
-                                IgnoreLists[Conversions.ToString(network)].Remove(Conversions.ToString(userNick));
+                                IgnoreLists[Conversions.ToString(network)].Remove(userNick);
                                 AppendText(StatusTextBox, $"{"\r\n"}{nowHHmm} - 😇 Has quitado al usuario ", Color.Black, false, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, userNick, Color.Black, true, null, false, TabControl1, false);
                                 AppendText(StatusTextBox, " de la ", Color.Black, false, null, false, TabControl1, false);
