@@ -698,18 +698,19 @@ namespace Mini_CalreRel
 			}));
 		}
 
-		private void UpdateUserList(string channel, string usernick)
+		private void UpdateUserList(string channel, string usernick, string mode)
 		{
 			if (channelListBoxes.ContainsKey(channel))
 			{
 				var ListaBox = channelListBoxes[channel];
+				string prefix = mode == "+o" ? "@" : mode == "+v" ? "+" : "";
 				bool userFound = false;
 				int userIndex = -1;
 
-				// Remover el "@" y comprobar si el usuario ya está en la lista
+				// Remover el "@" o el "+" y comprobar si el usuario ya está en la lista
 				for (int j = 0; j <= ListaBox.Items.Count - 1; j++)
 				{
-					if (Operators.CompareString(ListaBox.Items[j].ToString().TrimStart(new char[] { '@' }), usernick, true) == 0)
+					if (Operators.CompareString(ListaBox.Items[j].ToString().TrimStart(new char[] { '@', '+' }), usernick, true) == 0)
 					{
 						userFound = true;
 						userIndex = j;
@@ -717,16 +718,17 @@ namespace Mini_CalreRel
 					}
 				}
 
-				if (userFound == true && Strings.InStr(ListaBox.Items[userIndex].ToString(), "@") != 1)
+				// +o cambia a cualquiera; -o solo a un usuario con "@"; +v y -v solo a uno sin "@"
+				if (userFound == true && ListaBox.Items[userIndex].ToString() != prefix + usernick && (mode == "+o" || (Strings.InStr(ListaBox.Items[userIndex].ToString(), "@") == 1) == (mode == "-o")))
 				{
 					// Actualizar el usuario en la lista si es necesario
-					ListaBox.Items[userIndex] = "@" + usernick;
+					ListaBox.Items[userIndex] = prefix + usernick;
 				}
 				else if (userFound == false)
 				{
 					// Agregar el usuario a la lista con el formato adecuado
 					ListaBox.SuspendLayout(); // Usado para dejar de actualizar el listbox y hacerlo al final
-					ListaBox.Items.Add("@" + usernick);
+					ListaBox.Items.Add(prefix + usernick);
 					ListaBox.ResumeLayout();
 				}
 
@@ -816,7 +818,7 @@ namespace Mini_CalreRel
 				string deopby = e.Data.Nick;
 				string deoped = e.Data.RawMessageArray[4];
 
-				UpdateUserList(techannel, deoped);
+				UpdateUserList(techannel, deoped, "+o");
 
 				System.DateTime currentTime = System.DateTime.Now;
 				string hours = currentTime.ToString("HH:mm");
@@ -853,7 +855,7 @@ namespace Mini_CalreRel
 				string deopby = e.Data.Nick;
 				string deoped = e.Data.RawMessageArray[4];
 
-				UpdateUserList(techannel, deoped);
+				UpdateUserList(techannel, deoped, "-o");
 
 				System.DateTime currentTime = System.DateTime.Now;
 				string hours = currentTime.ToString("HH:mm");
@@ -890,7 +892,7 @@ namespace Mini_CalreRel
 				string voiceby = e.Data.Nick;
 				string voiced = e.Data.RawMessageArray[4];
 
-				UpdateUserList(techannel, voiced);
+				UpdateUserList(techannel, voiced, "+v");
 
 				System.DateTime currentTime = System.DateTime.Now;
 				string hours = currentTime.ToString("HH:mm");
@@ -927,7 +929,7 @@ namespace Mini_CalreRel
 				string deVoiceby = e.Data.Nick;
 				string deVoiced = e.Data.RawMessageArray[4];
 
-				UpdateUserList(techannel, deVoiced);
+				UpdateUserList(techannel, deVoiced, "-v");
 
 				System.DateTime currentTime = System.DateTime.Now;
 				string hours = currentTime.ToString("HH:mm");
